@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays a scrambled reveal of the text it starts with.
+/// </summary>
+public class TextStyle : MonoBehaviour
+{
+    Text txt;
+    public bool scifishDisplay = true;
+
+    private void Awake()
+    {
+        txt = GetComponent<Text>();
+    }
+
+    private void OnEnable()
+    {
+        if (scifishDisplay)
+            StartCoroutine(SciFi(txt, txt.text));
+    }
+
+    private void OnDisable()
+    {
+        StopCoroutine("SciFi");
+    }
+
+    /// <summary>
+    /// First shows growing random strings one shorter than the target. Then it fixes characters
+    /// left to right over 30 steps.
+    /// </summary>
+    IEnumerator SciFi(Text textField, string textLine)
+    {
+        string st = "abcdefghijklmnopqrstuvwxyzABCDEFGHIJKLMNOPQRSTUVWXYZ./,:;?{}[]";
+        for (int i = 0; i < textLine.Length; i++)
+        {
+            string tmpStr = "";
+            for (int j = 0; j < i; j++)
+            {
+                tmpStr += st[Random.Range(0, st.Length)];
+            }
+            textField.text = tmpStr;
+            // Uses real time so the effect still runs while timeScale is zero.
+            yield return new WaitForSecondsRealtime(0.02f);
+        }
+
+        for (int i = 0; i < 30; i++)
+        {
+            StringBuilder tmpStr = new StringBuilder(textLine);
+            // Lines longer than 30 characters leave their tail scrambled until the final
+            // assignment below.
+            for (int j = i; j < textLine.ToCharArray().Length; j++)
+            {
+                tmpStr[j] = st[Random.Range(0, st.Length)];
+            }
+            textField.text = tmpStr.ToString();
+            yield return new WaitForSecondsRealtime(0.02f);
+        }
+        textField.text = textLine;
+    }
+}
