@@ -1,0 +1,136 @@
+// Stand-in for the Input System's InputAction, InputActionMap and InputActionType, fed by InputSim.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.InputSystem
+{
+    public enum InputActionType { Value, Button, PassThrough }
+
+    public class InputAction
+    {
+        static readonly List<InputAction> enabledActions = new List<InputAction>();
+
+        readonly List<string> bindings = new List<string>();
+        object value;   // null while at its default
+
+        public string name { get; }
+        public InputActionType type { get; }
+        public bool enabled { get; private set; }
+        public bool triggered { get; private set; }
+
+        public event Action<CallbackContext> started, performed, canceled;
+
+        public InputAction(string name = null, InputActionType type = default, string binding = null,
+            string interactions = null, string processors = null, string expectedControlType = null)
+        {
+            this.name = name;
+            this.type = type;
+            if (binding != null) AddBinding(binding);
+        }
+
+        public void AddBinding(string path, string interactions = null, string processors = null, string groups = null)
+        {
+            bindings.Add(path);
+        }
+
+        public void Enable()
+        {
+            if (enabled) return;
+            enabled = true;
+            enabledActions.Add(this);
+        }
+
+        public void Disable()
+        {
+            enabled = false;
+            value = null;
+            triggered = false;
+            enabledActions.Remove(this);
+        }
+
+        public TValue ReadValue<TValue>() where TValue : struct => value is TValue v ? v : default;
+
+        internal static void UpdateAll()
+        {
+            foreach (var action in enabledActions.ToArray())
+                if (action.enabled) action.Update();
+        }
+
+        internal static void DisableAll()
+        {
+            foreach (var action in enabledActions.ToArray()) action.Disable();
+        }
+
+        // Reads the bound controls: a button is pressed when its key or gamepad button went down this frame;
+        // a value is the vector control set most recently.
+        void Update()
+        {
+            bool pressed = false;
+            long stamp = -1;
+            Vector2 vector = Vector2.zero;
+            foreach (var path in bindings)
+            {
+                string control = path.Substring(path.IndexOf('/') + 1);
+                if (path.StartsWith("<Keyboard>", StringComparison.OrdinalIgnoreCase))
+                    pressed |= InputSim.keys.Contains(KeyOf(control));
+                else if (InputSim.values.TryGetValue(control, out var v))
+                {
+                    if (v.stamp > stamp) { stamp = v.stamp; vector = v.value; }
+                }
+                else
+                    pressed |= InputSim.buttons.Contains(control);
+            }
+            object next = type == InputActionType.Button ? (pressed ? 1f : null) : vector != Vector2.zero ? vector : null;
+            triggered = false;
+            if (Equals(next, value)) return;
+            bool wasDefault = value == null;
+            value = next;
+            var context = new CallbackContext(this);
+            if (next == null) { canceled?.Invoke(context); return; }
+            if (wasDefault) started?.Invoke(context);
+            triggered = true;
+            performed?.Invoke(context);
+        }
+
+        static KeyCode KeyOf(string control) =>
+            control.Equals("enter", StringComparison.OrdinalIgnoreCase) ? KeyCode.Return
+            : Enum.TryParse(control, true, out KeyCode key) ? key : KeyCode.None;
+
+        public struct CallbackContext
+        {
+            readonly InputAction action;
+
+            internal CallbackContext(InputAction action) { this.action = action; }
+
+            public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
+        }
+    }
+
+    public class InputActionMap
+    {
+        readonly List<InputAction> actions = new List<InputAction>();
+
+        public string name { get; }
+
+        public InputActionMap(string name = null) { this.name = name; }
+
+        public InputAction AddAction(string name, InputActionType type = default, string binding = null, string interactions = null,
+            string processors = null, string groups = null, string expectedControlLayout = null)
+        {
+            var action = new InputAction(name, type);
+            if (binding != null) action.AddBinding(binding, interactions, processors, groups);
+            actions.Add(action);
+            return action;
+        }
+
+        public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
+        {
+            var action = actions.Find(a => string.Equals(a.name, actionNameOrId, StringComparison.OrdinalIgnoreCase));
+            if (action == null && throwIfNotFound) throw new ArgumentException("No action " + actionNameOrId + " in map " + name);
+            return action;
+        }
+
+        public void Enable() => actions.ForEach(a => a.Enable());
+        public void Disable() => actions.ForEach(a => a.Disable());
+    }
+}
