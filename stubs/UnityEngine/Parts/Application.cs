@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Application, SystemLanguage, LogType and Debug (logs go to standard output).
+// Stand-in for UnityEngine's Application, SystemLanguage, LogType and Debug (each log a line on standard output).
 using System;
 using System.IO;
 
@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public enum SystemLanguage { English, French, German, Italian, Russian, Spanish, Ukrainian }
 
-    public enum LogType { Error, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log }
 
     public static class Application
     {
@@ -59,17 +59,15 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Write(message, "", LogType.Log);
-        public static void LogWarning(object message) => Write(message, "", LogType.Warning);
-        public static void LogError(object message) => Write(message, "", LogType.Error);
-        public static void LogException(Exception exception) =>
-            Write(exception.GetType().Name + ": " + exception.Message, exception.StackTrace ?? "", LogType.Exception);
+        public static void Log(object message) => Write(message, LogType.Log);
+        public static void LogWarning(object message) => Write(message, LogType.Warning);
+        public static void LogError(object message) => Write(message, LogType.Error);
 
-        static void Write(object message, string stackTrace, LogType type)
+        static void Write(object message, LogType type)
         {
             string text = message?.ToString() ?? "Null";
             Console.WriteLine("[" + type + "] " + text);
-            Application.RaiseLog(text, stackTrace, type);
+            Application.RaiseLog(text, "", type);
         }
     }
 }

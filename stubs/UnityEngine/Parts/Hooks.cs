@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     internal static class PartsHooks
     {
-#pragma warning disable CA2255
+#pragma warning disable CA2255 // runs once as the assembly loads, before any frame or reset
         [ModuleInitializer]
 #pragma warning restore CA2255
         internal static void Init()

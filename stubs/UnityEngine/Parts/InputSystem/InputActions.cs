@@ -20,12 +20,10 @@ namespace UnityEngine.InputSystem
 
         public event Action<CallbackContext> started, performed, canceled;
 
-        public InputAction(string name = null, InputActionType type = default, string binding = null,
-            string interactions = null, string processors = null, string expectedControlType = null)
+        internal InputAction(string name, InputActionType type)
         {
             this.name = name;
             this.type = type;
-            if (binding != null) AddBinding(binding);
         }
 
         public void AddBinding(string path, string interactions = null, string processors = null, string groups = null)
@@ -61,8 +59,8 @@ namespace UnityEngine.InputSystem
             foreach (var action in enabledActions.ToArray()) action.Disable();
         }
 
-        // Reads the bound controls: a button is pressed when its key or gamepad button went down this frame;
-        // a value is the vector control set most recently.
+        // Reads the bound controls: a button is pressed when one of its keys or gamepad buttons was pressed
+        // this frame; a value action takes the vector control set most recently.
         void Update()
         {
             bool pressed = false;
@@ -82,11 +80,15 @@ namespace UnityEngine.InputSystem
             }
             object next = type == InputActionType.Button ? (pressed ? 1f : null) : vector != Vector2.zero ? vector : null;
             triggered = false;
-            if (Equals(next, value)) return;
-            bool wasDefault = value == null;
+            bool changed = !Equals(next, value), wasDefault = value == null;
             value = next;
             var context = new CallbackContext(this);
-            if (next == null) { canceled?.Invoke(context); return; }
+            if (next == null)
+            {
+                if (changed) canceled?.Invoke(context);
+                return;
+            }
+            if (!changed && type != InputActionType.Button) return;   // a button performs on every press
             if (wasDefault) started?.Invoke(context);
             triggered = true;
             performed?.Invoke(context);
@@ -120,13 +122,6 @@ namespace UnityEngine.InputSystem
             var action = new InputAction(name, type);
             if (binding != null) action.AddBinding(binding, interactions, processors, groups);
             actions.Add(action);
-            return action;
-        }
-
-        public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
-        {
-            var action = actions.Find(a => string.Equals(a.name, actionNameOrId, StringComparison.OrdinalIgnoreCase));
-            if (action == null && throwIfNotFound) throw new ArgumentException("No action " + actionNameOrId + " in map " + name);
             return action;
         }
 
