@@ -45,6 +45,11 @@ public class Camera_Control : MonoBehaviour
         limit -= GetComponent<Collider2D>().bounds.max.y - newPos.y;
     }
 
+    private void LateUpdate()
+    {
+        CameraTracking();
+    }
+
     private void CameraTracking()
     {
         newPos = transform.position;

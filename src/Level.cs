@@ -8,6 +8,7 @@ using UnityEngine.PlayerLoop;
 public class Level {
     public enum LevelStates {
         initializing,
+        spawn,
         start,
         waves,
         boss,

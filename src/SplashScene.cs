@@ -16,9 +16,11 @@ public class SplashScene : MonoBehaviour
     public GameObject rawImage;
     public RawImage rawImg;
     public VideoPlayer videoPlayer;
+    private static GameAchievements achievements;
 
     private void Start()
     {
+        achievements = new GameAchievements();
         Cursor.visible = false;
         Localisation.LoadLanguage();
         var lang = Localisation.CurrentLanguage;

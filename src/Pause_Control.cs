@@ -1,0 +1,26 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Stops and restarts game time for the pause menu; the pause button's onClick calls Pause.
+/// </summary>
+public class Pause_Control : MonoBehaviour
+{
+    public void Pause()
+    {
+        Time.timeScale = 0;
+        KeyInputControlInGame.Pause = true;
+    }
+
+    public void Unpause()
+    {
+        Time.timeScale = 1;
+        KeyInputControlInGame.Pause = false;
+    }
+
+    public void RestartLevel()
+    {
+        Unpause();
+        SceneManager.LoadScene("Scene - Game");
+    }
+}
