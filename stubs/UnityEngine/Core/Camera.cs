@@ -7,6 +7,7 @@ namespace UnityEngine
     {
         internal static readonly List<Camera> all = new List<Camera>();
 
+        public bool orthographic = true; // always seen as orthographic
         public float orthographicSize = 5f;
 
         public Camera() => all.Add(this);

@@ -103,11 +103,8 @@ namespace UnityEngine
         // Sends a message (e.g. "OnApplicationFocus", false) to every behaviour on active objects.
         public static void SendMessageToAll(string message, object arg = null)
         {
-            for (int i = 0, n = objects.Count; i < n; i++)
-            {
-                var go = objects[i];
-                if (Running(go)) SendMessage(go, message, arg);
-            }
+            for (int i = 0, n = objects.Count; i < n && i < objects.Count; i++)
+                if (Running(objects[i])) SendMessage(objects[i], message, arg);
         }
 
         internal static void RequestQuit()
@@ -144,8 +141,11 @@ namespace UnityEngine
         }
 
         // Unloads every object not kept by DontDestroyOnLoad, builds the scene, then wakes what the build made.
+        // A load asked for meanwhile waits for the end of a frame.
         static void LoadNow(int index)
         {
+            bool wasInFrame = inFrame;
+            inFrame = true;
             for (int i = 0; i < objects.Count; i++)
             {
                 var go = objects[i];
@@ -158,7 +158,7 @@ namespace UnityEngine
             building = false;
             for (int i = 0; i < deferred.Count; i++) SyncObject(deferred[i]);
             deferred.Clear();
-            Compact();
+            inFrame = wasInFrame;
         }
 
         static void Raise(Action hook)

@@ -45,7 +45,7 @@ namespace UnityEngine
 
         public bool activeSelf => active;
 
-        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
@@ -113,7 +113,7 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>()
         {
-            for (var t = transform; t != null; t = t.parent)
+            for (var t = transform; !(t is null); t = t.parent)
             {
                 var c = t.gameObject.GetComponent<T>();
                 if (c != null) return c;

@@ -104,9 +104,15 @@ namespace UnityEngine
             internal float radius;
         }
 
+        sealed class ByLeft : IComparer<Shape>
+        {
+            public int Compare(Shape a, Shape b) => (a.centre.x - a.half.x).CompareTo(b.centre.x - b.half.x);
+        }
+
         internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();   // in play
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();   // enabled, in play
-        static readonly List<Shape> shapes = new List<Shape>();
+        static readonly ByLeft byLeft = new ByLeft();
+        static Shape[] shapes = new Shape[64];
         static Dictionary<long, (Collider2D a, Collider2D b)> contacts = new Dictionary<long, (Collider2D, Collider2D)>();
         static Dictionary<long, (Collider2D a, Collider2D b)> next = new Dictionary<long, (Collider2D, Collider2D)>();
 
@@ -196,23 +202,31 @@ namespace UnityEngine
             foreach (var rb in bodies)
                 if (rb.velocity.x != 0f || rb.velocity.y != 0f) rb.transform.position += (Vector3)(rb.velocity * dt);
 
-            shapes.Clear();
+            int count = 0;
             foreach (var c in colliders)
             {
-                var s = Measure(c);
-                s.body = c.attachedRigidbody;
-                shapes.Add(s);
+                if (count == shapes.Length) Array.Resize(ref shapes, count * 2);
+                shapes[count] = Measure(c);
+                shapes[count++].body = c.attachedRigidbody;
             }
+            // Sweep along x: only pairs whose x ranges meet are tested.
+            Array.Sort(shapes, 0, count, byLeft);
             next.Clear();
-            for (int i = 0; i < shapes.Count; i++)
-                for (int j = i + 1; j < shapes.Count; j++)
+            for (int i = 0; i < count; i++)
+            {
+                ref Shape a = ref shapes[i];
+                float right = a.centre.x + a.half.x;
+                for (int j = i + 1; j < count; j++)
                 {
-                    Shape a = shapes[i], b = shapes[j];
-                    if (a.collider.go == b.collider.go || a.body != null && a.body == b.body || !Overlap(a, b)) continue;
-                    bool order = a.collider.id < b.collider.id;
-                    var (first, second) = order ? (a.collider, b.collider) : (b.collider, a.collider);
+                    ref Shape b = ref shapes[j];
+                    if (b.centre.x - b.half.x > right) break;
+                    if (ReferenceEquals(a.collider.go, b.collider.go) || !(a.body is null) && ReferenceEquals(a.body, b.body)
+                        || !Overlap(a, b)) continue;
+                    var (first, second) = a.collider.id < b.collider.id ? (a.collider, b.collider) : (b.collider, a.collider);
                     next[(long)first.id << 32 | (uint)second.id] = (first, second);
                 }
+            }
+            Array.Clear(shapes, 0, count);
             foreach (var pair in next)
                 Tell(contacts.ContainsKey(pair.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D", pair.Value.a, pair.Value.b);
             foreach (var pair in contacts)
