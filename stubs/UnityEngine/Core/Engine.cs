@@ -25,6 +25,7 @@ namespace UnityEngine
         public static void Reset()
         {
             building = false;
+            inFrame = true; // loads and quits asked for by OnDisable/OnDestroy are dropped below
             for (int i = 0; i < objects.Count; i++)
                 if (!objects[i].destroyed && objects[i].transform.parent is null) DestroyNow(objects[i]);
             foreach (var prefab in prefabs) DestroyNow(prefab);
@@ -90,10 +91,11 @@ namespace UnityEngine
             if (pendingLoad >= 0)
             {
                 int index = pendingLoad;
+                var op = pendingOp;
                 pendingLoad = -1;
-                LoadNow(index);
-                pendingOp.isDone = true;
                 pendingOp = null;
+                LoadNow(index);
+                op.isDone = true;
             }
             Compact();
             inFrame = false;
@@ -156,7 +158,11 @@ namespace UnityEngine
             try { scenes[index].build(); }
             catch (Exception e) { LogException(e); }
             building = false;
-            for (int i = 0; i < deferred.Count; i++) SyncObject(deferred[i]);
+            for (int i = 0; i < deferred.Count; i++)
+            {
+                deferred[i].pendingWake = false;
+                SyncObject(deferred[i]);
+            }
             deferred.Clear();
             inFrame = wasInFrame;
         }

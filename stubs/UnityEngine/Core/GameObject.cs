@@ -13,6 +13,7 @@ namespace UnityEngine
         internal bool isPrefabRoot; // made by Engine.CreatePrefab: it and everything under it stay out of play
         internal bool keep;         // DontDestroyOnLoad
         internal bool dying;        // being destroyed: out of play, though not yet equal to null
+        internal bool pendingWake;  // made or changed while a scene builds, not yet woken
 
         public string tag = "Untagged";
         public int layer;

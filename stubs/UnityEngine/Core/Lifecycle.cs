@@ -31,7 +31,14 @@ namespace UnityEngine
         internal static void Register(GameObject go)
         {
             (go.isPrefabRoot ? prefabs : objects).Add(go);
-            if (building) deferred.Add(go);
+            if (building) Defer(go);
+        }
+
+        // Woken after the build in creation order; until then nothing (an Awake, say) wakes it early.
+        static void Defer(GameObject go)
+        {
+            go.pendingWake = true;
+            deferred.Add(go);
         }
 
         // In play: active in the hierarchy, not being destroyed, not part of a prefab.
@@ -48,14 +55,14 @@ namespace UnityEngine
         // A component was added or its enabled flag changed.
         internal static void Sync(Component c)
         {
-            if (building) deferred.Add(c.go);
+            if (building) Defer(c.go);
             else SyncOne(c);
         }
 
         // An object's active state may have changed (SetActive, a new parent): its subtree follows.
         internal static void Refresh(GameObject go)
         {
-            if (building) deferred.Add(go);
+            if (building) Defer(go);
             else RefreshTree(go);
         }
 
@@ -78,7 +85,7 @@ namespace UnityEngine
 
         static void SyncOne(Component c)
         {
-            if (c.destroyed) return;
+            if (c.destroyed || c.go.pendingWake) return;
             bool running = Running(c.go);
             if (running && !c.awoken)
             {
