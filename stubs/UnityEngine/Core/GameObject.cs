@@ -85,6 +85,7 @@ namespace UnityEngine
                 return t;
             }
             var c = (Component)Engine.NewInstance(type);
+            Engine.InitSerialized(c);
             Attach(c);
             Engine.Sync(c);
             return c;

@@ -318,6 +318,15 @@ namespace UnityEngine
             return copy;
         }
 
+        // As Unity's serializer does for a new component: null arrays, lists and strings become empty.
+        internal static void InitSerialized(Component c)
+        {
+            foreach (var f in SerializedFields(c.GetType()))
+                if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(f.FieldType))
+                    f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0)
+                        : f.FieldType == typeof(string) ? "" : NewInstance(f.FieldType));
+        }
+
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
             foreach (var f in SerializedFields(src.GetType())) f.SetValue(dst, CopyValue(f.GetValue(src), map));
