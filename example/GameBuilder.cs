@@ -316,8 +316,8 @@ public static class GameBuilder
             l.layerMask = 1 << EnemyLayer;
         });
 
-        // The shock wave: SkillController sets its animator's "play" trigger, the clip that shows it; shown, it
-        // hurts what it touches and hides when the state ends.
+        // The shock wave: SkillController sets its animator's "play" trigger, whose state shows it for half a second;
+        // shown, it hurts what it touches.
         var wave = Part("Shock Wave", player, 0f, 0f, false);
         wave.Add<Rigidbody2D>();
         wave.Add<CircleCollider2D>(c => { c.radius = 3f; c.isTrigger = true; });
@@ -377,7 +377,7 @@ public static class GameBuilder
         stopTime.Add<StopTimeEffectAnimation>(s => s.Set("source", Part("Sound", stopTime, 0f, 0f).Add<AudioSource>())
             .Set("particle", Part("Particles", stopTime, 0f, 0f).Add<ParticleSystem>()));
 
-        BuildUI(Hides(wave, 0.5f));
+        BuildUI(Plays(Part("Shock Wave Clip", player, 0f, 0f), wave, 0.5f));
     }
 
     // The in-game canvas: HUD, skills, intro and outro, first-run control choice, pause menu with its exit and
@@ -519,6 +519,23 @@ public static class GameBuilder
         var end = ScriptableObject.CreateInstance<ExplosionBehavior>();
         end.gameObject = go;
         return go.Add<Animator>(a => { a.stateLength = length; a.behaviours.Add(end); });
+    }
+
+    // An Animator whose "play" state shows the object for its length, then hides it: the clip Unity's controller holds.
+    static Animator Plays(GameObject owner, GameObject go, float length)
+    {
+        var show = ScriptableObject.CreateInstance<Shows>();
+        show.target = go;
+        var end = ScriptableObject.CreateInstance<ExplosionBehavior>();
+        end.gameObject = go;
+        return owner.Add<Animator>(a => { a.stateTrigger = "play"; a.stateLength = length; a.behaviours.Add(show); a.behaviours.Add(end); });
+    }
+
+    class Shows : StateMachineBehaviour
+    {
+        public GameObject target;
+
+        public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) => target.SetActive(true);
     }
 
     static Pools.Pool Pool(GameObject prefab, int count) => new Pools.Pool { prefab = prefab, count = count };

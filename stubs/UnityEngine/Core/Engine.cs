@@ -142,7 +142,7 @@ namespace UnityEngine
             return new AsyncOperation { isDone = true };
         }
 
-        // Unloads every object not kept by DontDestroyOnLoad and every prefab, builds the scene, then wakes what the build made.
+        // Unloads every object not kept by DontDestroyOnLoad, builds the scene, then wakes what the build made.
         // A load asked for meanwhile waits for the end of a frame.
         static void LoadNow(int index)
         {
@@ -153,8 +153,6 @@ namespace UnityEngine
                 var go = objects[i];
                 if (!go.destroyed && go.transform.parent is null && !go.keep) DestroyNow(go);
             }
-            // The scene's prefabs go with it; the next build makes its own.
-            foreach (var prefab in prefabs) DestroyNow(prefab);
             activeScene = new Scene(scenes[index].name, index);
             building = true;
             try { scenes[index].build(); }

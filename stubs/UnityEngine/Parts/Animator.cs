@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Animator, AnimatorStateInfo, StateMachineBehaviour and ScriptableObject (one timed state per animator).
+// Stand-in for UnityEngine's Animator, AnimatorStateInfo, StateMachineBehaviour and ScriptableObject (one timed state per animator, started on enable or by a trigger).
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +14,7 @@ namespace UnityEngine
 
     public class StateMachineBehaviour : ScriptableObject
     {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
@@ -24,12 +25,18 @@ namespace UnityEngine
         // Stand-in: seconds of scaled time the current state lasts (0 = endless), and the behaviours told when it ends.
         public float stateLength;
         public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        // Stand-in: the trigger that starts the state; empty, it starts when the animator is enabled.
+        public string stateTrigger = "";
 
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         float stateTime;
         bool exited;
 
-        public void SetTrigger(string name) => parameters[name] = true;
+        public void SetTrigger(string name)
+        {
+            parameters[name] = true;
+            if (name == stateTrigger && running.Contains(this)) StartState();
+        }
         public void ResetTrigger(string name) => parameters[name] = false;
         public bool GetTrigger(string name) => GetBool(name);
         public void SetFloat(string name, float value) => parameters[name] = value;
@@ -39,9 +46,17 @@ namespace UnityEngine
 
         internal override void EngineEnable()
         {
+            running.Add(this);
+            exited = true;
+            if (string.IsNullOrEmpty(stateTrigger)) StartState();
+        }
+
+        void StartState()
+        {
             stateTime = 0f;
             exited = false;
-            running.Add(this);
+            foreach (var behaviour in behaviours.ToArray())
+                behaviour.OnStateEnter(this, default, 0);
         }
 
         internal override void EngineDisable() => running.Remove(this);
