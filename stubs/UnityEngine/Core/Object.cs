@@ -40,6 +40,14 @@ namespace UnityEngine
             root.gameObject.keep = true;
         }
 
+        // The first component of the type on an active scene object (the tests find the scene's parts with it).
+        public static T FindObjectOfType<T>() where T : Component
+        {
+            foreach (var go in Engine.objects)
+                if (Engine.Running(go) && go.GetComponent<T>() is T found) return found;
+            return null;
+        }
+
         public static T Instantiate<T>(T original) where T : Object =>
             (T)Engine.Clone(original, null, false, default, default);
 

@@ -1,0 +1,57 @@
+// The tests' world: each test runs the example's scenes in a new engine world, with its own PlayerPrefs
+// and Steam store folder, English, and a fixed random seed.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+    protected readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+    protected Level level;
+
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", folder);
+        Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
+        Engine.Reset();
+        // The game's statics as a new process has them.
+        EnemySpawner.spawnBoss = false;
+        Health.nukeCount = 0;
+        GameAchievements.Threx = 0;
+        KeyInputControlInGame.Pause = KeyInputControlInGame.IsLevelEnd = false;
+        for (int i = 0; i < GameAchievements.m_Achievements.Length; i++)
+            GameAchievements.m_Achievements[i].isAchieved = false;
+        Localisation.LoadLanguage();
+        UnityEngine.Random.InitState(7);
+        LevelEvents.OnNewLevelCreate += Created;
+        Scenes.Register();
+    }
+
+    void Created(Level created) => level = created;
+
+    protected static void Load(string scene)
+    {
+        SceneManager.LoadScene(scene);
+        Engine.Frame();
+    }
+
+    protected static void Press(KeyCode key)
+    {
+        InputSim.PressKey(key);
+        Engine.Frame();
+    }
+
+    protected static void Wait(float seconds) => Engine.Run(seconds);
+
+    public void Dispose()
+    {
+        LevelEvents.OnNewLevelCreate -= Created;
+        Engine.Reset();
+        if (Directory.Exists(folder))
+            Directory.Delete(folder, true);
+    }
+}
