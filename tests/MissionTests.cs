@@ -1,0 +1,424 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class MissionTests : GameTest
+{
+    static Level.LevelStates State => LevelEvents.RequestLevelState();
+
+    // Runs frames until the condition holds or the time is up; true if it held.
+    static bool Until(Func<bool> done, float seconds)
+    {
+        for (float t = 0f; t < seconds; t += Engine.FrameTime)
+        {
+            Engine.Frame();
+            if (done())
+                return true;
+        }
+        return false;
+    }
+
+    // A private serialized field nothing else reaches.
+    static FieldInfo Private(object target, string field) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
+
+    static Transform[] Pooled(string name)
+    {
+        var pools = GameObject.FindGameObjectWithTag("Pools").transform;
+        return Enumerable.Range(0, pools.childCount).Select(pools.GetChild)
+            .Where(c => c.gameObject.activeSelf && c.name == name + "(Clone)").ToArray();
+    }
+
+    static void PointAt(Vector3 world)
+    {
+        var v = Camera.main.WorldToViewportPoint(world);
+        InputSim.SetPointer(new Vector2(v.x * 1920f, v.y * 1080f));
+    }
+
+    static void Near(Vector3 expected, Vector3 actual) =>
+        Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
+
+    static T Spawn<T>(GameObject prefab, Vector3 at) where T : Component
+    {
+        var copy = UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity);
+        Engine.Frame();
+        return copy.GetComponent<T>();
+    }
+
+    static Text FinishText()
+    {
+        var outro = UnityEngine.Object.FindObjectOfType<UI_Outro>();
+        return (Text)Private(outro, "textFinishState").GetValue(outro);
+    }
+
+    // A level of Difficulty x 100 + 30 waves; the boss once the waves are used up and every spawned enemy is gone;
+    // its death wins, raises and saves the difficulty and shows "Mission.1.Complete".
+    [Fact]
+    public void Job12_LevelFlow()
+    {
+        Load(Scenes.Game);
+        Assert.Equal(31, level.wavesLeft);
+        // One wave left, to keep the game time short.
+        level.wavesLeft = 1;
+        Assert.True(Until(() => State == Level.LevelStates.boss, 30f));
+        Assert.True(level.wavesLeft <= 0);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Enemy>());
+        Assert.True(Until(() => State == Level.LevelStates.end, 50f));
+        Assert.Equal(0.02f, PrefsManager.Difficulty, 4);
+        Assert.Contains("f\tDifficulty\t2", File.ReadAllLines(Path.Combine(folder, "PlayerPrefs.txt")));
+        Wait(3.5f);
+        Assert.True(FinishText().gameObject.activeInHierarchy);
+        Assert.Equal("Mission.1.Complete", FinishText().text);
+    }
+
+    // On the result panel the arrows move the highlight between Next and Restart; Return on either loads the mission.
+    [Fact]
+    public void Job13_LevelEndKeys()
+    {
+        Load(Scenes.Game);
+        for (int round = 0; round < 2; round++)
+        {
+            Assert.True(Until(() => State == Level.LevelStates.waves, 5f));
+            GameBuilder.Player.TakeDamage(3f);
+            Wait(2.5f);
+            var keys = UnityEngine.Object.FindObjectOfType<KeyInputControlInGame>();
+            Image restart = keys.inLvlEndButtons[0].GetComponent<Image>(), next = keys.inLvlEndButtons[1].GetComponent<Image>();
+            Press(KeyCode.RightArrow);
+            Assert.Equal(Color.yellow, restart.color);
+            Assert.Equal(Color.white, next.color);
+            if (round == 1)
+            {
+                Press(KeyCode.LeftArrow);
+                Assert.Equal(Color.white, restart.color);
+                Assert.Equal(Color.yellow, next.color);
+            }
+            var ended = level;
+            Press(KeyCode.Return);
+            Engine.Frame();
+            Assert.NotSame(ended, level);
+            Assert.Equal(Level.LevelStates.start, State);
+            Assert.False(FinishText().gameObject.activeInHierarchy);
+        }
+    }
+
+    // The ship follows the pointer on PC and the stick offsets on a pad inside its box, the camera follows within its
+    // limit; 3 + Armor lives with an icon each; ramming an enemy costs one and blinks; the last life ends the level.
+    [Fact]
+    public void Job14_PlayerShip()
+    {
+        PrefsManager.SetInt("Armor", 1);
+        Load(Scenes.Game);
+        var ship = GameBuilder.Player;
+        var lives = UnityEngine.Object.FindObjectOfType<Player_HP_Update>().transform;
+        Assert.Equal(4f, ship.health);
+        Assert.Equal(4, lives.childCount);
+        Enemy enemy = null;
+        Assert.True(Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 6f));
+        // Rammed within a second, before the first enemy can fire.
+        Assert.True(Until(() =>
+        {
+            PointAt(enemy.transform.position);
+            return ship.health < 4f;
+        }, 1f));
+        Engine.Frame();
+        Assert.Equal(3f, ship.health);
+        Assert.Equal(3, lives.childCount);
+        Assert.False(ship.GetComponent<Collider2D>().enabled);
+        Assert.Equal(0.5f, ship.GetComponent<SpriteRenderer>().color.a);
+
+        InputSim.SetPointer(new Vector2(1920f, 1080f));
+        Wait(1.5f);
+        Near(new Vector3(4f, 2.3f, 0f), ship.transform.position);
+        Assert.Equal(0.3f, Camera.main.transform.position.y, 3);
+        InputSim.SwitchDevice("XBOX");
+        InputSim.SetStick("leftStick", new Vector2(-1f, -1f));
+        Wait(0.5f);
+        Assert.Equal(4f - 2.5f / Mathf.Sqrt(2f), ship.transform.position.x, 1);
+        Wait(3f);
+        Near(new Vector3(-4f, -2.3f, 0f), ship.transform.position);
+        Assert.Equal(-0.3f, Camera.main.transform.position.y, 3);
+
+        InputSim.SwitchDevice("PC");
+        for (int life = 2; life >= 0; life--)
+        {
+            Assert.True(Until(() =>
+            {
+                var next = UnityEngine.Object.FindObjectOfType<Enemy>();
+                if (next) PointAt(next.transform.position);
+                return ship.health == life;
+            }, 20f));
+            Engine.Frame();
+            Assert.Equal(life, lives.childCount);
+        }
+        Assert.False(ship.gameObject.activeSelf);
+        Assert.Equal(Level.LevelStates.end, State);
+    }
+
+    // MainGun 2 gives three blasters; pooled shots fly from the waves on, not before; a hit hurts the enemy and shows a
+    // pooled hit effect; the laser grows to its length, stops at an enemy and hurts it while touching.
+    [Fact]
+    public void Job15_PlayerWeapons()
+    {
+        PrefsManager.SetInt("MainGun", 2);
+        Load(Scenes.Game);
+        Assert.All(UnityEngine.Object.FindObjectOfType<BlastersController>().blasters, b => Assert.True(b.activeSelf));
+        Wait(1.5f);
+        Assert.Empty(Pooled("Player Ammo"));
+        Assert.True(Until(() => State == Level.LevelStates.waves, 5f));
+        Wait(0.1f);
+        Assert.Equal(3, Pooled("Player Ammo").Length);
+        Enemy target = null;
+        Assert.True(Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f));
+        var health = target.GetComponent<Health>();
+        float full = health.health;
+        Assert.True(Until(() =>
+        {
+            PointAt(new Vector3(-3f, target.transform.position.y, 0f));
+            return health.health < full;
+        }, 5f));
+        Assert.True(Pooled("Hit Effect").Length > 0);
+
+        var laser = UnityEngine.Object.FindObjectOfType<Laser_Turret_Control>();
+        laser.startLaser = true;
+        PointAt(new Vector3(1.5f, 2.3f, 0f));
+        Wait(1.2f);
+        var middle = (GameObject)Private(laser, "middle").GetValue(laser);
+        Assert.Equal(-10f, middle.transform.localScale.x, 0);
+        Assert.True(Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) && target.transform.position.x < -0.5f, 10f));
+        health = target.GetComponent<Health>();
+        Assert.True(Until(() =>
+        {
+            PointAt(target.transform.position + new Vector3(0.7f, 0f, 0f));
+            return health.health <= 0f;
+        }, 1f));
+        Assert.InRange(middle.transform.localScale.x, -3f, 0f);
+    }
+
+    // Two saved drones and two defenders show and orbit the moving ship; a lost level hides the drones.
+    [Fact]
+    public void Job16_DronesAndDefenders()
+    {
+        PrefsManager.SetInt("Drones", 2);
+        PrefsManager.SetInt("Defenders", 2);
+        Load(Scenes.Game);
+        var ship = GameBuilder.Player.transform;
+        var drones = UnityEngine.Object.FindObjectOfType<DronesController>().drones;
+        var defenders = UnityEngine.Object.FindObjectOfType<DefendersController>().defenders;
+        Assert.All(drones, d => Assert.True(d.activeSelf));
+        Assert.Equal(new[] { true, true, false }, defenders.Select(d => d.activeSelf));
+        Assert.True(Until(() => State == Level.LevelStates.waves, 5f));
+        InputSim.SetPointer(new Vector2(960f, 900f));
+        Wait(1f);
+        var before = defenders[0].transform.position - ship.position;
+        Wait(0.25f);
+        var after = defenders[0].transform.position - ship.position;
+        Assert.Equal(0.3f, after.magnitude, 2);
+        Assert.InRange(Vector3.Distance(before, after), 0.3f, 0.45f);
+        Assert.All(drones, d => Assert.Equal(0.3f, (d.transform.position - ship.position).magnitude, 2));
+        GameBuilder.Player.TakeDamage(3f);
+        Engine.Frame();
+        Assert.All(drones, d => Assert.False(d.activeSelf));
+    }
+
+    // At difficulty 0.05 an enemy has 1.5 times its health; once on screen it winds up and fires; it faces its motion;
+    // leaving the screen counts it destroyed with no drop, score or kill; a kill adds score and a saved kill.
+    [Fact]
+    public void Job17_Enemies()
+    {
+        PrefsManager.Difficulty = 0.05f;
+        Load(Scenes.Game);
+        InputSim.SetPointer(Vector2.zero);
+        Enemy enemy = null;
+        Assert.True(Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f));
+        var health = enemy.GetComponent<Health>();
+        Engine.Frame();
+        Assert.Equal(health.baseHealth * 1.5f, health.health, 4);
+        Assert.True(Until(() => Enumerable.Range(0, enemy.transform.childCount).Select(enemy.transform.GetChild)
+            .Any(c => c.name == "Build Up Effect(Clone)" && c.gameObject.activeSelf), 3f));
+        Assert.Null(GameObject.FindGameObjectWithTag("Enemy_Ammo"));
+        Assert.True(Until(() => GameObject.FindGameObjectWithTag("Enemy_Ammo") != null, 1f));
+        enemy.GetComponent<Rigidbody2D>().velocity = new Vector2(-3f, -3f);
+        Wait(0.1f);
+        Assert.Equal(45f, enemy.transform.eulerAngles.z, 1);
+        Assert.True(Until(() => !enemy.gameObject.activeSelf, 5f));
+        Assert.True(health.health > 0f);
+        Assert.True(level.enemiesDestroyed > 0);
+        Assert.Empty(Pooled("Coin"));
+        Assert.Equal(0, PrefsManager.Kills);
+        Assert.Equal("0000000", GameBuilder.Score.text);
+        Assert.True(Until(() =>
+        {
+            var next = UnityEngine.Object.FindObjectOfType<Enemy>();
+            if (next) PointAt(new Vector3(-3f, next.transform.position.y, 0f));
+            return PrefsManager.Kills > 0;
+        }, 20f));
+        Assert.NotEqual("0000000", GameBuilder.Score.text);
+    }
+
+    // A killed fighter drops two coins that scatter round the wreck and drift left; touching them adds to Coins and TotalCoins.
+    [Fact]
+    public void Job18_DropsAndCoins()
+    {
+        Load(Scenes.Game);
+        Enemy enemy = null;
+        Assert.True(Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f));
+        Assert.True(Until(() =>
+        {
+            PointAt(new Vector3(-3f, enemy.transform.position.y, 0f));
+            return enemy.GetComponent<Health>().health <= 0f;
+        }, 10f));
+        var coins = Pooled("Coin");
+        Assert.Equal(2, coins.Length);
+        Wait(0.2f);
+        Assert.All(coins, c => Assert.InRange(Vector3.Distance(c.position, enemy.transform.position), 0f, 0.36f));
+        Assert.True(Vector3.Distance(coins[0].position, coins[1].position) > 0.01f);
+        var x = coins.Select(c => c.position.x).ToArray();
+        Wait(0.5f);
+        Assert.All(coins.Select((c, i) => x[i] - c.position.x), dx => Assert.InRange(dx, 0.03f, 0.2f));
+        for (int i = 0; i < 2; i++)
+            Assert.True(Until(() =>
+            {
+                PointAt(coins[i].position);
+                return PrefsManager.Coins > i;
+            }, 3f));
+        Assert.True(Until(() => !coins[1].gameObject.activeSelf, 1f));
+        Assert.Equal(PrefsManager.Coins, PrefsManager.TotalCoins);
+    }
+
+    // Difficulty 0.03 gives 33 waves; the level stays in waves while waves are left or a spawned enemy lives; the boss
+    // whose unlock difficulty matches, Shamash, comes.
+    [Fact]
+    public void Rules_DifficultyAndWaves()
+    {
+        PrefsManager.Difficulty = 0.03f;
+        Load(Scenes.Game);
+        Assert.Equal(33, level.wavesLeft);
+        Assert.True(Until(() => level.enemiesSpawned > 0, 5f));
+        var nuke = UnityEngine.Object.FindObjectOfType<Drop>().bonuses[(int)Drop_Control.Drop_TYPES.Nuke];
+        UnityEngine.Object.Instantiate(nuke, GameBuilder.Player.transform.position, Quaternion.identity);
+        Assert.True(Until(() => level.enemiesDestroyed == level.enemiesSpawned, 0.1f));
+        Assert.Equal(Level.LevelStates.waves, State);
+        level.wavesLeft = 1;
+        bool enemiesLeft = false;
+        Assert.True(Until(() =>
+        {
+            if (level.wavesLeft <= 0 && UnityEngine.Object.FindObjectOfType<Enemy>())
+                enemiesLeft = State == Level.LevelStates.waves;
+            return State == Level.LevelStates.boss;
+        }, 30f));
+        Assert.True(enemiesLeft);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Enemy>());
+        Engine.Frame();
+        Assert.Equal("Shamash(Clone)", UnityEngine.Object.FindObjectOfType<Boss>().name);
+    }
+
+    // A lost level keeps the difficulty, shows "Fail", and its restart brings back the boss picked at random before.
+    [Fact]
+    public void Rules_LossKeepsDifficultyAndBoss()
+    {
+        PrefsManager.Difficulty = 0.05f;
+        Load(Scenes.Game);
+        string boss = null;
+        for (int round = 0; round < 2; round++)
+        {
+            level.wavesLeft = 1;
+            Assert.True(Until(() => State == Level.LevelStates.boss, 30f));
+            Engine.Frame();
+            var name = UnityEngine.Object.FindObjectOfType<Boss>().name;
+            Assert.Equal(boss ?? name, name);
+            boss = name;
+            GameBuilder.Player.TakeDamage(3f);
+            Wait(3.5f);
+            Assert.Equal(0.05f, PrefsManager.Difficulty, 4);
+            Assert.Equal("Mission.5.Fail", FinishText().text);
+            Press(KeyCode.Return);
+            Engine.Frame();
+        }
+    }
+
+    // With every kill dropping, bonuses above the difficulty (Nuke from 0.03) and the shield without defenders never
+    // come; fighters, frigates, cruisers and bosses drop 2, 5, 10 and 40 coins.
+    [Fact]
+    public void Rules_DropsByUnlockDifficulty()
+    {
+        foreach (var (difficulty, defenders) in new[] { (0.02f, 0), (0.03f, 1) })
+        {
+            PrefsManager.Difficulty = difficulty;
+            PrefsManager.SetInt("Defenders", defenders);
+            Load(Scenes.Game);
+            var drop = UnityEngine.Object.FindObjectOfType<Drop>();
+            Private(drop, "dropChance").SetValue(drop, 100);
+            var spawner = UnityEngine.Object.FindObjectOfType<EnemySpawner>();
+            var dropped = new List<Drop_Control.Drop_TYPES>();
+            int Kill(GameObject prefab)
+            {
+                var health = Spawn<Health>(prefab, new Vector3(1f, 0f, 0f));
+                int coins = Pooled("Coin").Length;
+                health.TakeDamage(1000f);
+                var bonus = UnityEngine.Object.FindObjectOfType<Drop_Control>();
+                if (bonus)
+                {
+                    dropped.Add(bonus.type);
+                    bonus.gameObject.SetActive(false);
+                }
+                return Pooled("Coin").Length - coins;
+            }
+            for (int i = 0; i < 30; i++)
+                Assert.Equal(2, Kill(spawner.fighters[0]));
+            Assert.True(defenders > 0 ? dropped.Count == 30 : dropped.Count < 30);
+            Assert.Equal(difficulty >= 0.03f, dropped.Contains(Drop_Control.Drop_TYPES.Nuke));
+            Assert.Equal(defenders > 0, dropped.Contains(Drop_Control.Drop_TYPES.ShieldRestore));
+            Assert.Contains(Drop_Control.Drop_TYPES.Fireblast, dropped);
+            if (defenders > 0)
+            {
+                Assert.Equal(5, Kill(spawner.frigates[0]));
+                Assert.Equal(10, Kill(spawner.cruisers[0]));
+                Assert.Equal(40, Kill(spawner.bosses[0]));
+            }
+        }
+    }
+
+    // The ship is hurt only in waves or the boss fight, and a hit makes it untouchable for 2 s; enemies get difficulty-scaled
+    // health, the ship not; a dead enemy hit again in the same frame counts one kill, one score and one drop.
+    [Fact]
+    public void Rules_DamageAndInvulnerability()
+    {
+        PrefsManager.Difficulty = 0.05f;
+        Load(Scenes.Game);
+        var ship = GameBuilder.Player;
+        var spawner = UnityEngine.Object.FindObjectOfType<EnemySpawner>();
+        ship.TakeDamage(1f);
+        Assert.Equal(3f, ship.health);
+        Assert.True(Until(() => State == Level.LevelStates.waves, 5f));
+        ship.TakeDamage(1f);
+        Assert.Equal(2f, ship.health);
+        var rammer = Spawn<Health>(spawner.frigates[0], ship.transform.position);
+        Assert.Equal(9f, rammer.health);
+        Wait(1.9f);
+        Assert.Equal(2f, ship.health);
+        Wait(0.2f);
+        Assert.Equal(1f, ship.health);
+
+        var hit = Spawn<Health>(spawner.fighters[0], new Vector3(2f, 2f, 0f));
+        var kills = PrefsManager.Kills;
+        var destroyed = level.enemiesDestroyed;
+        var score = int.Parse(GameBuilder.Score.text);
+        int coins = Pooled("Coin").Length;
+        hit.TakeDamage(5f);
+        hit.TakeDamage(5f);
+        Assert.Equal(kills + 1, PrefsManager.Kills);
+        Assert.Equal(destroyed + 1, level.enemiesDestroyed);
+        Assert.Equal(score + 100, int.Parse(GameBuilder.Score.text));
+        Assert.Equal(coins + 2, Pooled("Coin").Length);
+
+        Spawn<Health>(spawner.bosses[0], new Vector3(2f, 0f, 0f)).TakeDamage(1000f);
+        Assert.Equal(Level.LevelStates.end, State);
+        ship.TakeDamage(1f);
+        Assert.Equal(1f, ship.health);
+    }
+}
