@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Steamworks;
 using UnityEngine;
 using UnityEngine.InputSystem;
@@ -15,18 +14,6 @@ public class CombatTests : GameTest
     static T Find<T>() where T : Component => Object.FindObjectOfType<T>();
 
     static GameObject Tagged(string tag) => GameObject.FindGameObjectWithTag(tag);
-
-    static T Field<T>(object target, string name) =>
-        (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
-    static void Until(Func<bool> done, float seconds = 30f)
-    {
-        for (float t = 0f; !done(); t += Engine.FrameTime)
-        {
-            Assert.True(t < seconds, "waited " + seconds + " s in vain");
-            Engine.Frame();
-        }
-    }
 
     static GameObject Child(Component parent, string name)
     {

@@ -2,6 +2,7 @@
 // and Steam store folder, English, and a fixed random seed.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -46,6 +47,23 @@ public abstract class GameTest : IDisposable
     }
 
     protected static void Wait(float seconds) => Engine.Run(seconds);
+
+    // Runs frames until the condition holds; fails the test when the time is up first.
+    protected static void Until(Func<bool> done, float seconds = 30f)
+    {
+        for (float t = 0f; !done(); t += Engine.FrameTime)
+        {
+            Assert.True(t < seconds, "waited " + seconds + " s in vain");
+            Engine.Frame();
+        }
+    }
+
+    // A private serialized field that nothing else reaches.
+    protected static T Field<T>(object target, string name) =>
+        (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
+    protected static void Near(Vector3 expected, Vector3 actual) =>
+        Assert.True(Vector3.Distance(expected, actual) < 0.02f, expected + " != " + actual);
 
     public void Dispose()
     {

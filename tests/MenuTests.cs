@@ -39,8 +39,6 @@ public class MenuTests : GameTest
         for (int i = 0; i < t.childCount; i++) yield return t.GetChild(i);
     }
 
-    static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.02f, actual.ToString());
-
     // The shop entry whose button image is UpgradeButtons[i] (0 Armor .. 3 MainGun, 4 back, 5 ShockWave, 6 StopTime).
     static UpgradeWindow Shop(int i) => Menu().UpgradeButtons[i].transform.parent.GetComponent<UpgradeWindow>();
 

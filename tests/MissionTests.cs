@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,22 +9,6 @@ using Xunit;
 public class MissionTests : GameTest
 {
     static Level.LevelStates State => LevelEvents.RequestLevelState();
-
-    // Runs frames until the condition holds or the time is up; true if it held.
-    static bool Until(Func<bool> done, float seconds)
-    {
-        for (float t = 0f; t < seconds; t += Engine.FrameTime)
-        {
-            Engine.Frame();
-            if (done())
-                return true;
-        }
-        return false;
-    }
-
-    // A private serialized field nothing else reaches.
-    static FieldInfo Private(object target, string field) =>
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic);
 
     static Transform[] Pooled(string name)
     {
@@ -40,9 +23,6 @@ public class MissionTests : GameTest
         InputSim.SetPointer(new Vector2(v.x * 1920f, v.y * 1080f));
     }
 
-    static void Near(Vector3 expected, Vector3 actual) =>
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
-
     static T Spawn<T>(GameObject prefab, Vector3 at) where T : Component
     {
         var copy = UnityEngine.Object.Instantiate(prefab, at, Quaternion.identity);
@@ -53,7 +33,7 @@ public class MissionTests : GameTest
     static Text FinishText()
     {
         var outro = UnityEngine.Object.FindObjectOfType<UI_Outro>();
-        return (Text)Private(outro, "textFinishState").GetValue(outro);
+        return Field<Text>(outro, "textFinishState");
     }
 
     // A level of Difficulty x 100 + 30 waves; the boss once the waves are used up and every spawned enemy is gone;
@@ -65,10 +45,10 @@ public class MissionTests : GameTest
         Assert.Equal(31, level.wavesLeft);
         // One wave left, to keep the game time short.
         level.wavesLeft = 1;
-        Assert.True(Until(() => State == Level.LevelStates.boss, 30f));
+        Until(() => State == Level.LevelStates.boss, 30f);
         Assert.True(level.wavesLeft <= 0);
         Assert.Null(UnityEngine.Object.FindObjectOfType<Enemy>());
-        Assert.True(Until(() => State == Level.LevelStates.end, 50f));
+        Until(() => State == Level.LevelStates.end, 50f);
         Assert.Equal(0.02f, PrefsManager.Difficulty, 4);
         Assert.Contains("f\tDifficulty\t2", File.ReadAllLines(Path.Combine(folder, "PlayerPrefs.txt")));
         Wait(3.5f);
@@ -83,7 +63,7 @@ public class MissionTests : GameTest
         Load(Scenes.Game);
         for (int round = 0; round < 2; round++)
         {
-            Assert.True(Until(() => State == Level.LevelStates.waves, 5f));
+            Until(() => State == Level.LevelStates.waves, 5f);
             GameBuilder.Player.TakeDamage(3f);
             Wait(2.5f);
             var keys = UnityEngine.Object.FindObjectOfType<KeyInputControlInGame>();
@@ -118,13 +98,13 @@ public class MissionTests : GameTest
         Assert.Equal(4f, ship.health);
         Assert.Equal(4, lives.childCount);
         Enemy enemy = null;
-        Assert.True(Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 6f));
+        Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 6f);
         // Rammed within a second, before the first enemy can fire.
-        Assert.True(Until(() =>
+        Until(() =>
         {
             PointAt(enemy.transform.position);
             return ship.health < 4f;
-        }, 1f));
+        }, 1f);
         Engine.Frame();
         Assert.Equal(3f, ship.health);
         Assert.Equal(3, lives.childCount);
@@ -146,12 +126,12 @@ public class MissionTests : GameTest
         InputSim.SwitchDevice("PC");
         for (int life = 2; life >= 0; life--)
         {
-            Assert.True(Until(() =>
+            Until(() =>
             {
                 var next = UnityEngine.Object.FindObjectOfType<Enemy>();
                 if (next) PointAt(next.transform.position);
                 return ship.health == life;
-            }, 20f));
+            }, 20f);
             Engine.Frame();
             Assert.Equal(life, lives.childCount);
         }
@@ -169,33 +149,33 @@ public class MissionTests : GameTest
         Assert.All(UnityEngine.Object.FindObjectOfType<BlastersController>().blasters, b => Assert.True(b.activeSelf));
         Wait(1.5f);
         Assert.Empty(Pooled("Player Ammo"));
-        Assert.True(Until(() => State == Level.LevelStates.waves, 5f));
+        Until(() => State == Level.LevelStates.waves, 5f);
         Wait(0.1f);
         Assert.Equal(3, Pooled("Player Ammo").Length);
         Enemy target = null;
-        Assert.True(Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f));
+        Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f);
         var health = target.GetComponent<Health>();
         float full = health.health;
-        Assert.True(Until(() =>
+        Until(() =>
         {
             PointAt(new Vector3(-3f, target.transform.position.y, 0f));
             return health.health < full;
-        }, 5f));
+        }, 5f);
         Assert.True(Pooled("Hit Effect").Length > 0);
 
         var laser = UnityEngine.Object.FindObjectOfType<Laser_Turret_Control>();
         laser.startLaser = true;
         PointAt(new Vector3(1.5f, 2.3f, 0f));
         Wait(1.2f);
-        var middle = (GameObject)Private(laser, "middle").GetValue(laser);
+        var middle = Field<GameObject>(laser, "middle");
         Assert.Equal(-10f, middle.transform.localScale.x, 0);
-        Assert.True(Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) && target.transform.position.x < -0.5f, 10f));
+        Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) && target.transform.position.x < -0.5f, 10f);
         health = target.GetComponent<Health>();
-        Assert.True(Until(() =>
+        Until(() =>
         {
             PointAt(target.transform.position + new Vector3(0.7f, 0f, 0f));
             return health.health <= 0f;
-        }, 1f));
+        }, 1f);
         Assert.InRange(middle.transform.localScale.x, -3f, 0f);
     }
 
@@ -211,7 +191,7 @@ public class MissionTests : GameTest
         var defenders = UnityEngine.Object.FindObjectOfType<DefendersController>().defenders;
         Assert.All(drones, d => Assert.True(d.activeSelf));
         Assert.Equal(new[] { true, true, false }, defenders.Select(d => d.activeSelf));
-        Assert.True(Until(() => State == Level.LevelStates.waves, 5f));
+        Until(() => State == Level.LevelStates.waves, 5f);
         InputSim.SetPointer(new Vector2(960f, 900f));
         Wait(1f);
         var before = defenders[0].transform.position - ship.position;
@@ -234,29 +214,29 @@ public class MissionTests : GameTest
         Load(Scenes.Game);
         InputSim.SetPointer(Vector2.zero);
         Enemy enemy = null;
-        Assert.True(Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f));
+        Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f);
         var health = enemy.GetComponent<Health>();
         Engine.Frame();
         Assert.Equal(health.baseHealth * 1.5f, health.health, 4);
-        Assert.True(Until(() => Enumerable.Range(0, enemy.transform.childCount).Select(enemy.transform.GetChild)
-            .Any(c => c.name == "Build Up Effect(Clone)" && c.gameObject.activeSelf), 3f));
+        Until(() => Enumerable.Range(0, enemy.transform.childCount).Select(enemy.transform.GetChild)
+            .Any(c => c.name == "Build Up Effect(Clone)" && c.gameObject.activeSelf), 3f);
         Assert.Null(GameObject.FindGameObjectWithTag("Enemy_Ammo"));
-        Assert.True(Until(() => GameObject.FindGameObjectWithTag("Enemy_Ammo") != null, 1f));
+        Until(() => GameObject.FindGameObjectWithTag("Enemy_Ammo") != null, 1f);
         enemy.GetComponent<Rigidbody2D>().velocity = new Vector2(-3f, -3f);
         Wait(0.1f);
         Assert.Equal(45f, enemy.transform.eulerAngles.z, 1);
-        Assert.True(Until(() => !enemy.gameObject.activeSelf, 5f));
+        Until(() => !enemy.gameObject.activeSelf, 5f);
         Assert.True(health.health > 0f);
         Assert.True(level.enemiesDestroyed > 0);
         Assert.Empty(Pooled("Coin"));
         Assert.Equal(0, PrefsManager.Kills);
         Assert.Equal("0000000", GameBuilder.Score.text);
-        Assert.True(Until(() =>
+        Until(() =>
         {
             var next = UnityEngine.Object.FindObjectOfType<Enemy>();
             if (next) PointAt(new Vector3(-3f, next.transform.position.y, 0f));
             return PrefsManager.Kills > 0;
-        }, 20f));
+        }, 20f);
         Assert.NotEqual("0000000", GameBuilder.Score.text);
     }
 
@@ -266,12 +246,12 @@ public class MissionTests : GameTest
     {
         Load(Scenes.Game);
         Enemy enemy = null;
-        Assert.True(Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f));
-        Assert.True(Until(() =>
+        Until(() => (enemy = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f);
+        Until(() =>
         {
             PointAt(new Vector3(-3f, enemy.transform.position.y, 0f));
             return enemy.GetComponent<Health>().health <= 0f;
-        }, 10f));
+        }, 10f);
         var coins = Pooled("Coin");
         Assert.Equal(2, coins.Length);
         Wait(0.2f);
@@ -281,12 +261,12 @@ public class MissionTests : GameTest
         Wait(0.5f);
         Assert.All(coins.Select((c, i) => x[i] - c.position.x), dx => Assert.InRange(dx, 0.03f, 0.2f));
         for (int i = 0; i < 2; i++)
-            Assert.True(Until(() =>
+            Until(() =>
             {
                 PointAt(coins[i].position);
                 return PrefsManager.Coins > i;
-            }, 3f));
-        Assert.True(Until(() => !coins[1].gameObject.activeSelf, 1f));
+            }, 3f);
+        Until(() => !coins[1].gameObject.activeSelf, 1f);
         Assert.Equal(PrefsManager.Coins, PrefsManager.TotalCoins);
     }
 
@@ -298,19 +278,19 @@ public class MissionTests : GameTest
         PrefsManager.Difficulty = 0.03f;
         Load(Scenes.Game);
         Assert.Equal(33, level.wavesLeft);
-        Assert.True(Until(() => level.enemiesSpawned > 0, 5f));
+        Until(() => level.enemiesSpawned > 0, 5f);
         var nuke = UnityEngine.Object.FindObjectOfType<Drop>().bonuses[(int)Drop_Control.Drop_TYPES.Nuke];
         UnityEngine.Object.Instantiate(nuke, GameBuilder.Player.transform.position, Quaternion.identity);
-        Assert.True(Until(() => level.enemiesDestroyed == level.enemiesSpawned, 0.1f));
+        Until(() => level.enemiesDestroyed == level.enemiesSpawned, 0.1f);
         Assert.Equal(Level.LevelStates.waves, State);
         level.wavesLeft = 1;
         bool enemiesLeft = false;
-        Assert.True(Until(() =>
+        Until(() =>
         {
             if (level.wavesLeft <= 0 && UnityEngine.Object.FindObjectOfType<Enemy>())
                 enemiesLeft = State == Level.LevelStates.waves;
             return State == Level.LevelStates.boss;
-        }, 30f));
+        }, 30f);
         Assert.True(enemiesLeft);
         Assert.Null(UnityEngine.Object.FindObjectOfType<Enemy>());
         Engine.Frame();
@@ -327,7 +307,7 @@ public class MissionTests : GameTest
         for (int round = 0; round < 2; round++)
         {
             level.wavesLeft = 1;
-            Assert.True(Until(() => State == Level.LevelStates.boss, 30f));
+            Until(() => State == Level.LevelStates.boss, 30f);
             Engine.Frame();
             var name = UnityEngine.Object.FindObjectOfType<Boss>().name;
             Assert.Equal(boss ?? name, name);
@@ -352,7 +332,7 @@ public class MissionTests : GameTest
             PrefsManager.SetInt("Defenders", defenders);
             Load(Scenes.Game);
             var drop = UnityEngine.Object.FindObjectOfType<Drop>();
-            Private(drop, "dropChance").SetValue(drop, 100);
+            drop.Set("dropChance", 100);
             var spawner = UnityEngine.Object.FindObjectOfType<EnemySpawner>();
             var dropped = new List<Drop_Control.Drop_TYPES>();
             int Kill(GameObject prefab)
@@ -394,7 +374,7 @@ public class MissionTests : GameTest
         var spawner = UnityEngine.Object.FindObjectOfType<EnemySpawner>();
         ship.TakeDamage(1f);
         Assert.Equal(3f, ship.health);
-        Assert.True(Until(() => State == Level.LevelStates.waves, 5f));
+        Until(() => State == Level.LevelStates.waves, 5f);
         ship.TakeDamage(1f);
         Assert.Equal(2f, ship.health);
         var rammer = Spawn<Health>(spawner.frigates[0], ship.transform.position);
