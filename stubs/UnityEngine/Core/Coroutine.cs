@@ -11,7 +11,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal string method;  // set when started by name
         internal bool done;
-        internal int wait;       // what it waits for: Engine.WaitFrame, WaitTime, WaitEnd, WaitFixed, WaitChild, WaitAsync
+        internal int wait;       // what it waits for: Engine.WaitFrame, WaitTime, WaitEnd, WaitChild, WaitAsync
         internal int frame;      // the frame it yielded in
         internal double until;   // WaitForSeconds: scaled time to resume at
         internal AsyncOperation operation;
@@ -28,34 +28,23 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    // Run as a nested routine that waits while keepWaiting is true.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    // Unscaled time; may be yielded again once it has run out.
-    public class WaitForSecondsRealtime : CustomYieldInstruction
+    // Unscaled time, run as a nested routine; may be yielded again once it has run out.
+    public class WaitForSecondsRealtime : IEnumerator
     {
         readonly float waitTime;
         double until = -1;
 
         public WaitForSecondsRealtime(float time) => waitTime = time;
 
-        public override bool keepWaiting
+        public object Current => null;
+        public void Reset() { }
+
+        public bool MoveNext()
         {
-            get
-            {
-                if (until < 0) until = Time.unscaledNow + waitTime;
-                if (Time.unscaledNow + 1e-6 < until) return true;
-                until = -1;
-                return false;
-            }
+            if (until < 0) until = Time.unscaledNow + waitTime;
+            if (Time.unscaledNow + 1e-6 < until) return true;
+            until = -1;
+            return false;
         }
     }
 

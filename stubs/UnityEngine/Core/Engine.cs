@@ -77,7 +77,6 @@ namespace UnityEngine
                 Time.inFixed = true;
                 Each(fixedUpdaters, b => b.fixedUpdate);
                 Physics2D.Step();
-                ResumeCoroutines(WaitFixed);
                 Time.inFixed = false;
             }
             Each(updaters, b => b.update);

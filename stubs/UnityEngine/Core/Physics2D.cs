@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -18,8 +17,7 @@ namespace UnityEngine
         }
 
         // Force: velocity += force / mass x the fixed step; Impulse: velocity += force / mass.
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);
+        public void AddForce(Vector2 force) => velocity += force / mass * Time.fixedDeltaTime;
 
         internal override void EngineEnable() => Physics2D.bodies.Add(this);
 

@@ -15,7 +15,6 @@ namespace UnityEngine
         // This renderer's own material.
         public Material material { get => own ??= new Material(); set => own = value; }
 
-        public bool isVisible => visible;
 
         // Local size before scaling: 1x1 for a plain Renderer, the sprite's size for a SpriteRenderer.
         internal virtual Vector2 Size => Vector2.one;

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public static partial class Engine
     {
-        internal const int WaitFrame = 0, WaitTime = 1, WaitEnd = 2, WaitFixed = 3, WaitChild = 4, WaitAsync = 5;
+        internal const int WaitFrame = 0, WaitTime = 1, WaitEnd = 2, WaitChild = 3, WaitAsync = 4;
 
         sealed class Timer
         {
@@ -65,9 +65,6 @@ namespace UnityEngine
                     break;
                 case WaitForEndOfFrame _:
                     co.wait = WaitEnd;
-                    break;
-                case WaitForFixedUpdate _:
-                    co.wait = WaitFixed;
                     break;
                 case AsyncOperation op:
                     co.wait = WaitAsync;

@@ -4,23 +4,20 @@ namespace UnityEngine
     public static class Time
     {
         internal static double now, unscaledNow;
-        internal static float delta, unscaledDelta;
+        internal static float delta;
         internal static bool inFixed;
 
         // Scaled; the fixed step inside FixedUpdate and the physics step.
         public static float deltaTime => inFixed ? fixedDeltaTime : delta;
         public static float fixedDeltaTime => 0.02f;
-        public static float unscaledDeltaTime => unscaledDelta;
         public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
         public static float realtimeSinceStartup => (float)unscaledNow;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
+        internal static int frameCount;
 
         internal static void Advance(float realDelta)
         {
             frameCount++;
-            unscaledDelta = realDelta;
             delta = realDelta * timeScale;
             unscaledNow += realDelta;
             now += delta;
@@ -29,7 +26,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             now = unscaledNow = 0;
-            delta = unscaledDelta = 0f;
+            delta = 0f;
             inFixed = false;
             timeScale = 1f;
             frameCount = 0;

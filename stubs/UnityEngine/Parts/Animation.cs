@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public bool isPlaying => playing != null;
 
-        public bool IsPlaying(string name) => playing == name;
 
         public void AddClip(AnimationClip clip, string newName) =>
             states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip.wrapMode });

@@ -16,7 +16,6 @@ namespace UnityEngine
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => InputSim.keys.Contains(key);
-        public static bool GetKey(KeyCode key) => InputSim.keys.Contains(key);
         public static Vector3 acceleration => InputSim.Acceleration;
     }
 

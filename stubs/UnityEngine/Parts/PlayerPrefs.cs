@@ -13,7 +13,7 @@ namespace UnityEngine
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
 
-        // One entry a line: type letter (i, f, s), key and value, tab-separated; key and string escaped.
+        // One entry a line: type letter (i, f), key and value, tab-separated; the key escaped.
         static Dictionary<string, object> Data
         {
             get
@@ -27,8 +27,7 @@ namespace UnityEngine
                     if (parts.Length != 3) continue;
                     string key = Uri.UnescapeDataString(parts[1]);
                     data[key] = parts[0] == "i" ? int.Parse(parts[2], CultureInfo.InvariantCulture)
-                        : parts[0] == "f" ? float.Parse(parts[2], CultureInfo.InvariantCulture)
-                        : (object)Uri.UnescapeDataString(parts[2]);
+                        : (object)float.Parse(parts[2], CultureInfo.InvariantCulture);
                 }
                 return data;
             }
@@ -36,12 +35,9 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Data[key] = value;
         public static void SetFloat(string key, float value) => Data[key] = value;
-        public static void SetString(string key, string value) => Data[key] = value;
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) => Data.Remove(key);
         public static void DeleteAll() => Data.Clear();
 
         public static void Save()
@@ -50,8 +46,8 @@ namespace UnityEngine
             var text = new StringBuilder();
             foreach (var entry in data)
             {
-                string type = entry.Value is int ? "i" : entry.Value is float ? "f" : "s";
-                string value = entry.Value is string s ? Uri.EscapeDataString(s) : Convert.ToString(entry.Value, CultureInfo.InvariantCulture);
+                string type = entry.Value is int ? "i" : "f";
+                string value = Convert.ToString(entry.Value, CultureInfo.InvariantCulture);
                 text.Append(type).Append('\t').Append(Uri.EscapeDataString(entry.Key)).Append('\t').Append(value).Append('\n');
             }
             File.WriteAllText(FilePath, text.ToString());
