@@ -36,13 +36,18 @@ public class MissionTests : GameTest
         return Field<Text>(outro, "textFinishState");
     }
 
-    // A level of Difficulty x 100 + 30 waves; the boss once the waves are used up and every spawned enemy is gone;
-    // its death wins, raises and saves the difficulty and shows "Mission.1.Complete".
+    // A level of Difficulty x 100 + 30 waves; its caption, then the waves; the boss once the waves are used up and every
+    // spawned enemy is gone; its death wins, raises and saves the difficulty and shows "Mission.1.Complete".
     [Fact]
     public void Job12_LevelFlow()
     {
         Load(Scenes.Game);
         Assert.Equal(31, level.wavesLeft);
+        var caption = UnityEngine.Object.FindObjectOfType<UI_Intro>().text_IntroText;
+        Until(() => caption.text == "Mission.1.Start", 3f);
+        Assert.Equal(Level.LevelStates.start, State);
+        Until(() => State == Level.LevelStates.waves, 3f);
+        Assert.False(caption.gameObject.activeSelf);
         // One wave left, to keep the game time short.
         level.wavesLeft = 1;
         Until(() => State == Level.LevelStates.boss, 30f);
