@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.InputSystem
 {
-    public enum InputActionType { Value, Button, PassThrough }
+    public enum InputActionType { Value, Button }
 
     public class InputAction
     {
@@ -18,7 +18,7 @@ namespace UnityEngine.InputSystem
         public bool enabled { get; private set; }
         public bool triggered { get; private set; }
 
-        public event Action<CallbackContext> started, performed, canceled;
+        public event Action<CallbackContext> performed, canceled;
 
         internal InputAction(string name, InputActionType type)
         {
@@ -80,7 +80,7 @@ namespace UnityEngine.InputSystem
             }
             object next = type == InputActionType.Button ? (pressed ? 1f : null) : vector != Vector2.zero ? vector : null;
             triggered = false;
-            bool changed = !Equals(next, value), wasDefault = value == null;
+            bool changed = !Equals(next, value);
             value = next;
             var context = new CallbackContext(this);
             if (next == null)
@@ -89,7 +89,6 @@ namespace UnityEngine.InputSystem
                 return;
             }
             if (!changed && type != InputActionType.Button) return;   // a button performs on every press
-            if (wasDefault) started?.Invoke(context);
             triggered = true;
             performed?.Invoke(context);
         }
