@@ -24,6 +24,9 @@ public static class MenuBuilder
         ("StopTime", new[] { 200, 500, 1000 }),
     };
 
+    // Shows the cheat panel (the start option `cheats`).
+    public static bool ShowCheats;
+
     public static void Build()
     {
         // The camera first: Hangar.Start reads Camera.main.
@@ -181,7 +184,7 @@ public static class MenuBuilder
         B.Obj("Achievements", profile).Add<AchivementListUI>(a => a.prefab = row);
 
         // The cheat panel (opened by nothing in the menu) and the exit confirmation.
-        var cheats = B.Obj("PanelCheats", canvas, active: false);
+        var cheats = B.Obj("PanelCheats", canvas, active: ShowCheats);
         var cheat = cheats.Add<CheatWindow>(c => { c.achivementParent = B.Obj("List", cheats).transform; c.prefab = row; });
         B.Button("CoinsAdd", cheats, () => cheat.AddRemoveCoins(true));
         B.Button("CoinsRemove", cheats, () => cheat.AddRemoveCoins(false));

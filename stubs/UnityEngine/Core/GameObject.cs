@@ -144,5 +144,19 @@ namespace UnityEngine
                 if (go.tag == tag && Engine.Running(go)) return go;
             return null;
         }
+
+        // The first active scene object with the name; a path "A/B" names the object's parents too, upward.
+        public static GameObject Find(string name)
+        {
+            var parts = name.Split('/');
+            foreach (var go in Engine.objects)
+            {
+                if (!Engine.Running(go)) continue;
+                int i = parts.Length - 1;
+                for (var t = go.transform; i >= 0 && !(t is null) && t.gameObject.name == parts[i]; t = t.parent) i--;
+                if (i < 0) return go;
+            }
+            return null;
+        }
     }
 }
