@@ -16,20 +16,22 @@ public static class GameBuilder
     public static Text Score;
     public static Health Player;
 
-    const int EnemyLayer = 8; // the project's "Enemy" layer, the only one the laser's raycast looks at
+    const int PlayerLayer = 9; // the project's "Player" layer, the only one the Cruiser's laser raycast looks at
 
     public static void Build()
     {
         // The level first: its Start creates the level that UI_Intro, FirstControlSelect and EnemySpawner read.
         B.Obj("LevelManager").Add<LevelManager>();
 
-        var camera = B.Obj("Main Camera", tag: "MainCamera");
-        camera.transform.position = new Vector3(0f, 0f, -10f);
-        camera.Add<Camera>(c => c.orthographicSize = 2.6f);
+        // The rig follows the ship; the camera, its child, shakes around the rig's local origin.
+        var rig = B.Obj("Camera Rig");
         // Camera_Control's Start takes the collider's half height off its limit: 0.3 of follow each way.
-        Box(camera, 1f, 4.4f);
+        Box(rig, 1f, 4.4f);
+        var cameraControl = rig.Add<Camera_Control>();
+        var camera = B.Obj("Main Camera", rig, "MainCamera");
+        camera.transform.localPosition = new Vector3(0f, 0f, -10f);
+        camera.Add<Camera>(c => c.orthographicSize = 2.6f);
         camera.Add<PerlinShake>();
-        var cameraControl = camera.Add<Camera_Control>();
         B.Obj("EventSystem").Add<EventSystem>();
         B.Obj("Difficulty").Add<Difficulty>();
         B.Obj("VibrationManager").Add<VibrationManager>();
@@ -83,7 +85,6 @@ public static class GameBuilder
         GameObject Hull(string name, float hp, int score, float w, float h)
         {
             var go = B.Prefab(name, "Enemy");
-            go.layer = EnemyLayer;
             Look(go, w, h);
             Box(go, w, h);
             go.Add<Rigidbody2D>();
@@ -131,7 +132,6 @@ public static class GameBuilder
         {
             var go = Part(name, boss, x, y);
             go.tag = "Enemy";
-            go.layer = EnemyLayer;
             Look(go, w, h);
             Box(go, w, h);
             go.Add<Score>(s => s.score = 200);
@@ -196,6 +196,32 @@ public static class GameBuilder
             g.turretBody_2 = Gun(gate, "Body Turret 2", -0.4f, -0.7f, R.GATE_TURRET_BODY);
         });
 
+        // The Cruiser's laser: from its nose it grows left to its length or to the ship, and hurts the ship while it touches.
+        GameObject LaserPiece(string name)
+        {
+            var go = B.Prefab(name, "Enemy_Ammo");
+            Look(go, 0.2f, 0.1f);
+            return go;
+        }
+        var laserMiddle = LaserPiece("Laser Middle");
+        Box(laserMiddle, 1f, 0.1f);
+        laserMiddle.Add<LaserControl>();
+        GameObject WithLaser(GameObject ship)
+        {
+            var laser = Part("Laser", ship, -0.6f, 0f);
+            laser.Add<Rigidbody2D>();
+            laser.Add<Laser_Turret_Control>(l =>
+            {
+                l.shootingPoint = laser.transform;
+                l.laserStart = LaserPiece("Laser Start");
+                l.laserMiddle = laserMiddle;
+                l.laserEnd = LaserPiece("Laser End");
+                l.layerMask = 1 << PlayerLayer;
+                l.startLaser = true;
+            });
+            return ship;
+        }
+
         // Groups start just past the right edge at their own height; anchors are x, y pairs.
         B.Obj("EnemySpawner").Add<EnemySpawner>(s =>
         {
@@ -220,7 +246,7 @@ public static class GameBuilder
                 Group("Frigates Pair", 0f, 0.5f, 0f, 1.2f, 0f, -1.2f),
                 Group("Frigate", 0f, 0f, 0f, 0f),
             };
-            s.cruisers = new[] { Ship("Cruiser", Enemy.Types.Cruiser, 0.02f, 12f, 600, 1.2f, 0.8f, R.CRUISER_2_1, R.CRUISER_2_2) };
+            s.cruisers = new[] { WithLaser(Ship("Cruiser", Enemy.Types.Cruiser, 0.02f, 12f, 600, 1.2f, 0.8f, R.CRUISER_2_1, R.CRUISER_2_2)) };
             s.cruisersPatterns = new[]
             {
                 Group("Cruiser", 0f, 0f, 0f, 0f),
@@ -232,6 +258,7 @@ public static class GameBuilder
         // The player's ship. Children that touch things on their own get their own Rigidbody2D, so their
         // trigger messages do not reach the ship's Controls.
         var player = B.Obj("Player", tag: "Player");
+        player.layer = PlayerLayer;
         player.transform.position = new Vector3(-3f, 0f, 0f);
         Look(player, 0.6f, 0.4f);
         Box(player, 0.5f, 0.3f);
@@ -268,15 +295,17 @@ public static class GameBuilder
             Turret("Blaster Down", blasters, 0.1f, -0.12f, -8f, false),
         });
 
+        // The drones orbit the Joystick, which sits on the ship and moves with the right stick.
         var drones = Part("Drones", player, 0f, 0f);
+        var joystick = Part("Joystick", drones, 0f, 0f).transform;
         drones.Add<DronesController>(d => d.drones = new[] { 0.4f, -0.4f }.Select(y =>
         {
             var drone = Turret("Drone", drones, 0f, y, 0f, false);
             Look(drone, 0.2f, 0.2f);
-            drone.Add<Drone>(x => x.objectToOrbit = player.transform);
+            drone.Add<Drone>(x => x.objectToOrbit = joystick);
             return drone;
         }).ToArray());
-        drones.Add<RightStickDronController>(r => r.Set("joystick", Part("Joystick", drones, 0f, 0f).transform).Set("maxDistance", 0.5f));
+        drones.Add<RightStickDronController>(r => r.Set("joystick", joystick).Set("maxDistance", 0.5f));
 
         var orbit = Part("Defenders", player, 0f, 0f);
         orbit.Add<Rigidbody2D>();
@@ -293,27 +322,6 @@ public static class GameBuilder
                 defender.Add<Health>(h => h.health = 1f);
                 return defender;
             }).ToArray();
-        });
-
-        GameObject LaserPiece(string name)
-        {
-            var go = B.Prefab(name);
-            Look(go, 0.2f, 0.1f);
-            return go;
-        }
-        var laserMiddle = LaserPiece("Laser Middle");
-        laserMiddle.tag = "Player_Ammo";
-        Box(laserMiddle, 1f, 0.1f);
-        laserMiddle.Add<LaserControl>();
-        var laser = Part("Laser", player, 0.3f, 0f);
-        laser.Add<Rigidbody2D>();
-        laser.Add<Laser_Turret_Control>(l =>
-        {
-            l.shootingPoint = laser.transform;
-            l.laserStart = LaserPiece("Laser Start");
-            l.laserMiddle = laserMiddle;
-            l.laserEnd = LaserPiece("Laser End");
-            l.layerMask = 1 << EnemyLayer;
         });
 
         // The shock wave: SkillController sets its animator's "play" trigger, whose state shows it for half a second;
@@ -499,6 +507,9 @@ public static class GameBuilder
             k.selected = Color.yellow;
             k.pressed = Color.green;
             k.unSelected = Color.white;
+            // Each panel opens with the entry its index starts on highlighted.
+            k.inGameButtons[k.button].image.color = k.inGameExitButtons[k.buttonExit].image.color = k.selected;
+            k.inLvlEndButtons[k.buttonLvlEnd].GetComponent<Image>().color = k.selected;
         });
     }
 

@@ -11,30 +11,6 @@ public class Camera_Control : MonoBehaviour
     public float camera_SPD = 2.0f;
     public float limit = 2.5f;
     private Vector3 originalCameraPosition;
-    float shakeAmt = 2f;
-
-    private void OnEnable()
-    {
-        EventManager.OnCameraShakeEvent += ShakeCamera;
-    }
-
-    private void OnDisable()
-    {
-        EventManager.OnCameraShakeEvent -= ShakeCamera;
-    }
-
-    void ShakeCamera(float shakeDuration)
-    {
-        // shakeAmt is always 2, so this branch always runs; each call nudges the camera up by 0.05
-        // to 0.1 units, and the shakeDuration argument is not used.
-        if (shakeAmt > 0)
-        {
-            float quakeAmt = Random.Range(5f, 10f) / 100f;
-            Vector3 pp = transform.position;
-            pp.y += quakeAmt;
-            transform.position = pp;
-        }
-    }
 
     private void Start()
     {

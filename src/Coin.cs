@@ -9,6 +9,7 @@ public class Coin : MonoBehaviour
     private Vector3 spawnPosition;
 	public bool spinBonus = true;
     private bool spawned;
+    private bool counted;
     private AudioSource source;
 
     public void SetPos(Vector3 spawnPosition)
@@ -65,6 +66,7 @@ public class Coin : MonoBehaviour
 		this.transform.position = new Vector3(0, 100f, 0);
 		player = null;
 		spawned = false;
+		counted = false;
 		gameObject.SetActive(false);
 	}
 
@@ -81,10 +83,10 @@ public class Coin : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D colliderr)
     {
-		// Only the first player contact counts; once a player is set the coin is already flying in
-		// and cannot be counted twice.
-		if (colliderr.tag == "Player" && player == null)
+		// Only the first player contact counts, a boss coin's when it reaches the ship it flies to.
+		if (colliderr.tag == "Player" && !counted)
         {
+			counted = true;
             LevelEvents.PickUpCoin(1);
             PrefsManager.Coins++;
             PrefsManager.TotalCoins++;

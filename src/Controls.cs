@@ -64,9 +64,9 @@ public class Controls : MonoBehaviour
     {
         inputActions = new PlayerInputActions();
 
-        // Only performed is handled, so movementInput keeps the last value read there; nothing
-        // here clears it.
+        // A released stick is canceled, which stops the ship.
         inputActions.ShipControll.FlyShip.performed += ctx => movementInput = ctx.ReadValue<Vector2>();
+        inputActions.ShipControll.FlyShip.canceled += ctx => movementInput = Vector2.zero;
 
         this.startingPos = Vector3.zero;
         this.previousPos = Vector3.zero;

@@ -184,10 +184,10 @@ public class Gate : MonoBehaviour
 	IEnumerator ChangeOpacity(float value)
     {
 		var newColor = turretCoreOutline.color;
-		while (turretCoreOutline.color.a != 1f)
+		while (turretCoreOutline.color.a != value)
         {
-			// Eases alpha toward value at a rate proportional to frame time.
-			newColor.a = Mathf.Lerp(turretCoreOutline.color.a, value, Time.deltaTime * 2f);
+			// Moves alpha toward value at 2 a second, stopping at it.
+			newColor.a = Mathf.MoveTowards(turretCoreOutline.color.a, value, Time.deltaTime * 2f);
 			turretCoreOutline.color = newColor;
 			yield return null;
 		}

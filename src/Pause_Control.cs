@@ -6,6 +6,12 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class Pause_Control : MonoBehaviour
 {
+    // A mission starts neither paused nor at its level end.
+    private void Awake()
+    {
+        KeyInputControlInGame.Pause = KeyInputControlInGame.IsLevelEnd = false;
+    }
+
     public void Pause()
     {
         Time.timeScale = 0;

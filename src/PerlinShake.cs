@@ -12,6 +12,8 @@ public class PerlinShake : MonoBehaviour
     public float speed = 1.0f;
     public float magnitude = 0.1f;
     private Camera cam;
+    private Coroutine shake;
+    private Vector3 originalCamPos;
 
     private void OnEnable()
     {
@@ -34,18 +36,19 @@ public class PerlinShake : MonoBehaviour
         // Guards against calls on a destroyed component that is still subscribed to the event.
         if (this != null)
         {
-            // Shake() creates a new enumerator, so this stop does not cancel a shake already
-            // running, and overlapping shakes can occur.
-            StopCoroutine(Shake());
-            StartCoroutine(Shake());
+            // A new shake replaces the running one, and the camera still comes back to where it
+            // rested before the first.
+            if (shake != null)
+                StopCoroutine(shake);
+            else
+                originalCamPos = cam.transform.localPosition;
+            shake = StartCoroutine(Shake());
         }
     }
 
     IEnumerator Shake()
     {
         float elapsed = 0.0f;
-
-        Vector3 originalCamPos = cam.transform.localPosition;
 
         // A random offset into the noise field makes each shake follow a different path.
         float randomStart = Random.Range(-1000.0f, 1000.0f);
@@ -74,7 +77,8 @@ public class PerlinShake : MonoBehaviour
             yield return null;
         }
 
-        // Restores the exact position captured at the start of the shake.
+        // Restores the exact position captured before the shake.
         cam.transform.localPosition = originalCamPos;
+        shake = null;
     }
 }

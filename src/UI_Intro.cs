@@ -27,13 +27,11 @@ public class UI_Intro : MonoBehaviour
     }
 
     /// <summary>
-    /// Forces absolute controls and starts the level. The level must have been received through the
-    /// create event first.
+    /// Forces absolute controls; FirstControlSelect starts the level.
     /// </summary>
     private void Start()
     {
         PrefsManager.Control = Controls.Type.Absolute;
-        level.State = Level.LevelStates.start;
     }
 
     /// <summary>

@@ -120,6 +120,7 @@ public class CombatTests : GameTest
         PrefsManager.SetInt("Armor", 5);
         UnityEngine.Random.InitState(0);
         Load(Scenes.Game);
+        InputSim.SetPointer(Vector2.one); // low, out of the Cruisers' lasers
         var asteroids = Find<AsteroidAreaControl>();
         var stars = Find<BackgroudControl>().GetComponentInChildren<ParticleSystem>();
         var sound = Find<StopTimeEffectAnimation>().GetComponent<AudioSource>();
@@ -221,10 +222,12 @@ public class CombatTests : GameTest
         Engine.Frame();
         Assert.Equal(1f, Time.timeScale);
         Wait(3f);
-        var p = Find<KeyInputControlInGame>().inGamePanels; // exit, options, HUD, pause menu, pause buttons
+        var keys = Find<KeyInputControlInGame>();
+        var p = keys.inGamePanels; // exit, options, HUD, pause menu, pause buttons
         Press(KeyCode.Escape);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(p[3].activeSelf && !p[2].activeSelf);
+        Assert.Equal(Color.yellow, keys.inGameButtons[3].image.color); // Resume
         Press(KeyCode.Return); // Resume
         Assert.Equal(1f, Time.timeScale);
         Assert.True(p[2].activeSelf && !p[3].activeSelf);
@@ -237,6 +240,7 @@ public class CombatTests : GameTest
         Assert.True(p[4].activeSelf && !p[1].activeSelf);
         Keys(KeyCode.LeftArrow, KeyCode.Return); // Exit
         Assert.True(p[0].activeSelf && !p[3].activeSelf);
+        Assert.Equal(Color.yellow, keys.inGameExitButtons[1].image.color); // No
         Press(KeyCode.Return); // No
         Assert.True(p[3].activeSelf && !p[0].activeSelf);
         Keys(KeyCode.LeftArrow, KeyCode.Return); // Restart
@@ -246,22 +250,32 @@ public class CombatTests : GameTest
         Keys(KeyCode.Escape, KeyCode.RightArrow, KeyCode.RightArrow, KeyCode.Return, KeyCode.LeftArrow, KeyCode.Return); // Exit, Yes
         Assert.Equal(Scenes.Menu, SceneManager.GetActiveScene().name);
         Assert.Equal(1f, Time.timeScale);
+        Load(Scenes.Game);
+        Assert.False(KeyInputControlInGame.Pause); // the next mission does not start paused
     }
 
-    [Fact] // A shake event shakes the camera, which then comes back to where it was.
+    [Fact] // A shake event shakes the camera round where it follows the ship; it comes back there, after a second shake in the first too.
     public void Job26_CameraShake()
     {
         Load(Scenes.Game);
         Wait(3f);
         InputSim.SetPointer(new Vector2(960f, 1080f)); // the ship flies to the top and the camera follows
         Wait(1.5f);
+        InputSim.SetPointer(new Vector2(960f, 540f)); // back in the middle of the view, where the camera stays
+        Wait(1f);
         var camera = Camera.main.transform;
         var at = camera.position;
-        Assert.True(at.y > 0f);
+        Assert.Equal(0.3f, at.y, 3);
         EventManager.BeginCameraShake(0.5f);
-        var path = Enumerable.Range(0, 20).Select(_ => { Engine.Frame(); return camera.position; }).ToArray();
+        var path = Enumerable.Range(0, 20).Select(i =>
+        {
+            if (i == 10) EventManager.BeginCameraShake(0.5f);
+            Engine.Frame();
+            return camera.position;
+        }).ToArray();
         Assert.Contains(path, p => p.x != at.x);
-        Wait(0.2f);
+        Assert.All(path, p => Assert.InRange(p.y - at.y, -0.1f, 0.1f));
+        Wait(0.5f);
         Assert.Equal(at, camera.position);
     }
 
@@ -365,7 +379,7 @@ public class CombatTests : GameTest
         Assert.Equal("Player Ammo", turret.Ammo.name);
     }
 
-    [Fact] // Gate's shield drops only when both reactors are down and is back 10 s later; Shamash can be hurt only when all its armour is gone.
+    [Fact] // Gate's shield drops only when both reactors are down, showing the core's outline, and is back 10 s later; Shamash can be hurt only when all its armour is gone.
     public void Rules_BossPhases()
     {
         PrefsManager.Difficulty = 0.04f;
@@ -380,9 +394,12 @@ public class CombatTests : GameTest
         Assert.False(gate.shield.activeSelf);
         Wait(9.8f);
         Assert.False(gate.shield.activeSelf);
+        Assert.Equal(1f, gate.turretCoreOutline.color.a); // the core's outline shows while the shield is down
         Wait(0.3f);
         Assert.True(gate.shield.activeSelf);
         Assert.True(gate.reactorTopHealth.gameObject.activeSelf && gate.reactorBotHealth.gameObject.activeSelf);
+        Wait(1f);
+        Assert.Equal(0f, gate.turretCoreOutline.color.a);
 
         EnemySpawner.spawnBoss = false;
         PrefsManager.Difficulty = 0.03f;

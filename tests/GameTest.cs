@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -27,6 +28,7 @@ public abstract class GameTest : IDisposable
         for (int i = 0; i < GameAchievements.m_Achievements.Length; i++)
             GameAchievements.m_Achievements[i].isAchieved = false;
         Localisation.LoadLanguage();
+        PrefsManager.ControlsSelected = true; // the first-run control choice is made
         UnityEngine.Random.InitState(7);
         LevelEvents.OnNewLevelCreate += Created;
         Scenes.Register();
@@ -45,6 +47,10 @@ public abstract class GameTest : IDisposable
         InputSim.PressKey(key);
         Engine.Frame();
     }
+
+    // A mouse click, as Unity's event system sends it.
+    protected static void Click(Component target) =>
+        ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
 
     protected static void Wait(float seconds) => Engine.Run(seconds);
 

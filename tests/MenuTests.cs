@@ -19,9 +19,6 @@ public class MenuTests : GameTest
 
     static string Scene() => SceneManager.GetActiveScene().name;
 
-    static void Click(Component target) =>
-        ExecuteEvents.Execute(target.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-
     // The first object of that name under root (inactive ones too).
     static GameObject Find(GameObject root, string name)
     {

@@ -36,13 +36,23 @@ public class MissionTests : GameTest
         return Field<Text>(outro, "textFinishState");
     }
 
-    // A level of Difficulty x 100 + 30 waves; its caption, then the waves; the boss once the waves are used up and every
-    // spawned enemy is gone; its death wins, raises and saves the difficulty and shows "Mission.1.Complete".
+    // A first run waits on the control choice, whose click starts the level once; a level of Difficulty x 100 + 30 waves;
+    // its caption, then the waves; the boss once the waves are used up and every spawned enemy is gone; its death wins,
+    // raises and saves the difficulty and shows "Mission.1.Complete".
     [Fact]
     public void Job12_LevelFlow()
     {
+        PrefsManager.ControlsSelected = false;
+        int starts = 0;
+        Action<Level.LevelStates> count = state => starts += state == Level.LevelStates.start ? 1 : 0;
+        LevelEvents.OnStateUpdate += count;
         Load(Scenes.Game);
         Assert.Equal(31, level.wavesLeft);
+        Wait(5f);
+        Assert.Equal(Level.LevelStates.initializing, State);
+        Click(UnityEngine.Object.FindObjectOfType<FirstControlSelect>().relative);
+        Assert.Equal(Controls.Type.Relative, PrefsManager.Control);
+        Assert.True(PrefsManager.ControlsSelected);
         var caption = UnityEngine.Object.FindObjectOfType<UI_Intro>().text_IntroText;
         Until(() => caption.text == "Mission.1.Start", 3f);
         Assert.Equal(Level.LevelStates.start, State);
@@ -59,9 +69,12 @@ public class MissionTests : GameTest
         Wait(3.5f);
         Assert.True(FinishText().gameObject.activeInHierarchy);
         Assert.Equal("Mission.1.Complete", FinishText().text);
+        LevelEvents.OnStateUpdate -= count;
+        Assert.Equal(1, starts);
     }
 
-    // On the result panel the arrows move the highlight between Next and Restart; Return on either loads the mission.
+    // The result panel opens with Next highlighted; the arrows move the highlight to Restart and back; Return on either
+    // loads the mission.
     [Fact]
     public void Job13_LevelEndKeys()
     {
@@ -73,6 +86,7 @@ public class MissionTests : GameTest
             Wait(2.5f);
             var keys = UnityEngine.Object.FindObjectOfType<KeyInputControlInGame>();
             Image restart = keys.inLvlEndButtons[0].GetComponent<Image>(), next = keys.inLvlEndButtons[1].GetComponent<Image>();
+            Assert.Equal(Color.yellow, next.color);
             Press(KeyCode.RightArrow);
             Assert.Equal(Color.yellow, restart.color);
             Assert.Equal(Color.white, next.color);
@@ -89,9 +103,17 @@ public class MissionTests : GameTest
             Assert.Equal(Level.LevelStates.start, State);
             Assert.False(FinishText().gameObject.activeInHierarchy);
         }
+        // A mouse click on Next: the next mission does not start at its level end.
+        Until(() => State == Level.LevelStates.waves, 5f);
+        GameBuilder.Player.TakeDamage(3f);
+        Wait(2.5f);
+        Click(UnityEngine.Object.FindObjectOfType<LoadLevel>());
+        Engine.Frame();
+        Assert.Equal(Level.LevelStates.start, State);
+        Assert.False(KeyInputControlInGame.IsLevelEnd);
     }
 
-    // The ship follows the pointer on PC and the stick offsets on a pad inside its box, the camera follows within its
+    // The ship follows the pointer on PC and the stick offsets on a pad inside its box, stopping when the stick is let go; the camera follows within its
     // limit; 3 + Armor lives with an icon each; ramming an enemy costs one and blinks; the last life ends the level.
     [Fact]
     public void Job14_PlayerShip()
@@ -124,6 +146,11 @@ public class MissionTests : GameTest
         InputSim.SetStick("leftStick", new Vector2(-1f, -1f));
         Wait(0.5f);
         Assert.Equal(4f - 2.5f / Mathf.Sqrt(2f), ship.transform.position.x, 1);
+        InputSim.SetStick("leftStick", Vector2.zero); // let go: the ship stops
+        var held = ship.transform.position;
+        Wait(0.5f);
+        Near(held, ship.transform.position);
+        InputSim.SetStick("leftStick", new Vector2(-1f, -1f));
         Wait(3f);
         Near(new Vector3(-4f, -2.3f, 0f), ship.transform.position);
         Assert.Equal(-0.3f, Camera.main.transform.position.y, 3);
@@ -145,18 +172,25 @@ public class MissionTests : GameTest
     }
 
     // MainGun 2 gives three blasters; pooled shots fly from the waves on, not before; a hit hurts the enemy and shows a
-    // pooled hit effect; the laser grows to its length, stops at an enemy and hurts it while touching.
+    // pooled hit effect. A Cruiser's laser grows left to its 10 units or to the ship, and hurts it from the waves on.
     [Fact]
     public void Job15_PlayerWeapons()
     {
         PrefsManager.SetInt("MainGun", 2);
         Load(Scenes.Game);
         Assert.All(UnityEngine.Object.FindObjectOfType<BlastersController>().blasters, b => Assert.True(b.activeSelf));
+        var cruiser = UnityEngine.Object.FindObjectOfType<EnemySpawner>().cruisers[0];
+        GameObject Beam(float y) => Field<GameObject>(Spawn<Enemy>(cruiser, new Vector3(2.6f, y, 0f)).GetComponentInChildren<Laser_Turret_Control>(), "middle");
+        GameObject past = Beam(1f), atShip = Beam(0f);
         Wait(1.5f);
         Assert.Empty(Pooled("Player Ammo"));
+        Assert.Equal(-10f, past.transform.localScale.x, 0);
+        Assert.Equal(-4.75f, atShip.transform.localScale.x, 1); // from its nose at x 2 to the ship's box at -2.75
+        Assert.Equal(3f, GameBuilder.Player.health);
         Until(() => State == Level.LevelStates.waves, 5f);
         Wait(0.1f);
         Assert.Equal(3, Pooled("Player Ammo").Length);
+        Assert.Equal(2f, GameBuilder.Player.health);
         Enemy target = null;
         Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f);
         var health = target.GetComponent<Health>();
@@ -167,24 +201,10 @@ public class MissionTests : GameTest
             return health.health < full;
         }, 5f);
         Assert.True(Pooled("Hit Effect").Length > 0);
-
-        var laser = UnityEngine.Object.FindObjectOfType<Laser_Turret_Control>();
-        laser.startLaser = true;
-        PointAt(new Vector3(1.5f, 2.3f, 0f));
-        Wait(1.2f);
-        var middle = Field<GameObject>(laser, "middle");
-        Assert.Equal(-10f, middle.transform.localScale.x, 0);
-        Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) && target.transform.position.x < -0.5f, 10f);
-        health = target.GetComponent<Health>();
-        Until(() =>
-        {
-            PointAt(target.transform.position + new Vector3(0.7f, 0f, 0f));
-            return health.health <= 0f;
-        }, 1f);
-        Assert.InRange(middle.transform.localScale.x, -3f, 0f);
     }
 
-    // Two saved drones and two defenders show and orbit the moving ship; a lost level hides the drones.
+    // Two saved drones and two defenders show and orbit the moving ship, the drones round the right stick's point; a lost
+    // level hides the drones.
     [Fact]
     public void Job16_DronesAndDefenders()
     {
@@ -205,6 +225,11 @@ public class MissionTests : GameTest
         Assert.Equal(0.3f, after.magnitude, 2);
         Assert.InRange(Vector3.Distance(before, after), 0.3f, 0.45f);
         Assert.All(drones, d => Assert.Equal(0.3f, (d.transform.position - ship.position).magnitude, 2));
+        // On a pad the drones orbit where the right stick points, half a unit from the ship at full tilt.
+        InputSim.SwitchDevice("XBOX");
+        InputSim.SetStick("rightStick", new Vector2(1f, 0f));
+        Wait(2f);
+        Assert.All(drones, d => Assert.Equal(0.3f, (d.transform.position - ship.position - new Vector3(0.5f, 0f, 0f)).magnitude, 2));
         GameBuilder.Player.TakeDamage(3f);
         Engine.Frame();
         Assert.All(drones, d => Assert.False(d.activeSelf));
@@ -245,7 +270,8 @@ public class MissionTests : GameTest
         Assert.NotEqual("0000000", GameBuilder.Score.text);
     }
 
-    // A killed fighter drops two coins that scatter round the wreck and drift left; touching them adds to Coins and TotalCoins.
+    // A killed fighter drops two coins that scatter round the wreck and drift left; touching them adds to Coins and TotalCoins;
+    // a boss's coins count when they reach the ship.
     [Fact]
     public void Job18_DropsAndCoins()
     {
@@ -272,6 +298,16 @@ public class MissionTests : GameTest
                 return PrefsManager.Coins > i;
             }, 3f);
         Until(() => !coins[1].gameObject.activeSelf, 1f);
+        Assert.Equal(PrefsManager.Coins, PrefsManager.TotalCoins);
+        // A boss's 40 coins fly into the ship and count once each.
+        int picked = 0, before = PrefsManager.Coins;
+        Action<int> pick = amount => picked += amount;
+        LevelEvents.OnCoinPickUp += pick;
+        Spawn<Health>(UnityEngine.Object.FindObjectOfType<EnemySpawner>().bosses[0], new Vector3(2f, 0f, 0f)).TakeDamage(1000f);
+        Until(() => picked >= 40, 3f);
+        LevelEvents.OnCoinPickUp -= pick;
+        Assert.Equal(40, picked);
+        Assert.Equal(before + 40, PrefsManager.Coins);
         Assert.Equal(PrefsManager.Coins, PrefsManager.TotalCoins);
     }
 
