@@ -83,7 +83,8 @@ public class Coin : MonoBehaviour
 
 	private void OnTriggerEnter2D(Collider2D colliderr)
     {
-		// Only the first player contact counts, a boss coin's when it reaches the ship it flies to.
+		// Each coin counts once, on its first touch of the player: a boss coin's comes when it
+		// reaches the ship it flies to.
 		if (colliderr.tag == "Player" && !counted)
         {
 			counted = true;

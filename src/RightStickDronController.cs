@@ -29,6 +29,7 @@ public class RightStickDronController : MonoBehaviour
         inputActions = new PlayerInputActions();
 
         inputActions.ShipControll.FlyDrones.performed += ctx => droneRotateInput = ctx.ReadValue<Vector2>();
+        inputActions.ShipControll.FlyDrones.canceled += ctx => droneRotateInput = Vector2.zero;
     }
 
     // Start is called before the first frame update

@@ -230,6 +230,9 @@ public class MissionTests : GameTest
         InputSim.SetStick("rightStick", new Vector2(1f, 0f));
         Wait(2f);
         Assert.All(drones, d => Assert.Equal(0.3f, (d.transform.position - ship.position - new Vector3(0.5f, 0f, 0f)).magnitude, 2));
+        InputSim.SetStick("rightStick", Vector2.zero); // let go: back round the ship
+        Wait(1f);
+        Assert.All(drones, d => Assert.Equal(0.3f, (d.transform.position - ship.position).magnitude, 2));
         GameBuilder.Player.TakeDamage(3f);
         Engine.Frame();
         Assert.All(drones, d => Assert.False(d.activeSelf));
