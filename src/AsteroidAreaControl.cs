@@ -71,6 +71,8 @@ public class AsteroidAreaControl : MonoBehaviour
             state == Level.LevelStates.boss && !IsInvoking("SpawnAsteroid"))
             if (asteroidArray.Length != 0)
                 InvokeRepeating("SpawnAsteroid", 0, spawnRate);
+        if (state != Level.LevelStates.waves && state != Level.LevelStates.boss)
+            CancelInvoke("SpawnAsteroid");
     }
 
 
@@ -81,6 +83,7 @@ public class AsteroidAreaControl : MonoBehaviour
             new Vector3(transform.position.x, Random.Range(3f, -3f), 0), Quaternion.Euler(0, 0, Random.Range(-360f, 360f)));
 
         var size = Random.Range(minScale * 10, maxScale * 10) / 10;
+        obj.transform.localScale *= size;
 
         // The push is a force of 50 to 99 to the left, applied once in Init.
         obj.GetComponent<Obstacle>().Init(-Vector2.right * Random.Range(50, 100));

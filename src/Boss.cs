@@ -105,20 +105,22 @@ public class Boss : MonoBehaviour
 		state = States.Running;
 		Quaternion q = Quaternion.AngleAxis(0, Vector3.forward);
 
-		while (transform.rotation.eulerAngles != Vector3.zero)
+		while (Quaternion.Angle(transform.rotation, q) > 0.1f)
         {
 			if (stopMotion)
             {
 				yield return null;
 				continue;
 			}
-			// Slerp eases toward zero rotation; the loop needs Euler angles to reach exactly zero
-			// before the callback runs.
+			// Slerp eases toward zero rotation and never quite lands on it, so the loop ends within
+			// a tenth of a degree and the rotation is set exactly after it.
 			transform.rotation = Quaternion.Slerp(transform.rotation, q, Time.deltaTime * 5);
 			yield return null;
 		}
 
+		transform.rotation = q;
 		callback(true);
+		state = States.Ready;
 	}
 
 	/// <summary>
@@ -184,11 +186,15 @@ public class Boss : MonoBehaviour
 
 		while (duration > 0f)
         {
+			// The boss stands still in slow motion and takes up its last velocity after it.
 			if (stopMotion)
             {
+				rigidbody2D.velocity = Vector2.zero;
 				yield return null;
 				continue;
 			}
+			if (rigidbody2D.velocity == Vector2.zero)
+				rigidbody2D.velocity = newVelocity;
 
 			transform.Rotate(Vector3.forward * Time.deltaTime * 500f);
 			Vector3 pos = cam.WorldToViewportPoint(transform.position);
@@ -200,12 +206,12 @@ public class Boss : MonoBehaviour
 				newVelocity = rigidbody2D.velocity;
 
 				if (pos.x > 0.9f)
-					newVelocity.x = -savedVelocity.x;
+					newVelocity.x = -savedVelocity.x * speed;
 
 				if (pos.x < 0.2f)
-					newVelocity.x = savedVelocity.x;
+					newVelocity.x = savedVelocity.x * speed;
 
-				rigidbody2D.velocity = newVelocity * speed;
+				rigidbody2D.velocity = newVelocity;
 
                 EventManager.BeginCameraShake(0.3f);
 			}
@@ -215,12 +221,12 @@ public class Boss : MonoBehaviour
 				newVelocity = rigidbody2D.velocity;
 
 				if (pos.y > 0.8f)
-					newVelocity.y = -savedVelocity.y;
+					newVelocity.y = -savedVelocity.y * speed;
 
 				if (pos.y < 0.3f)
-					newVelocity.y = savedVelocity.y;
+					newVelocity.y = savedVelocity.y * speed;
 
-				rigidbody2D.velocity = newVelocity * speed;
+				rigidbody2D.velocity = newVelocity;
 
                 EventManager.BeginCameraShake(0.3f);
             }

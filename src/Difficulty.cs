@@ -10,8 +10,7 @@ public class Difficulty : MonoBehaviour
     void Awake()
     {
         gameDifficulty = PrefsManager.Difficulty;
-        // The lambda is added and never removed, so each Awake adds another handler to
-        // GameDifficulty.
-        GameManager.GameDifficulty += () => { return gameDifficulty; };
+        // The lambda replaces the one of an earlier scene, so no handler piles up.
+        GameManager.GameDifficulty = () => { return gameDifficulty; };
     }
 }

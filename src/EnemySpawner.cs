@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using BulletMLLib;
 
@@ -29,6 +30,8 @@ public class EnemyPattern : MonoBehaviour {
     /// </summary>
     public IEnumerator CreatePattern(GameObject prefab, float speedModifier) {
         if (main == null) {
+            // Taken off first, so a prefab reused in a new scene holds one subscription.
+            EventManager.OnSlowMotionUseEvent -= StopMove;
             EventManager.OnSlowMotionUseEvent += StopMove;
             SetMainCamera();
         }
@@ -221,8 +224,9 @@ public class EnemySpawner : MonoBehaviour {
             if (enemyDifficulty < gameDifficulty)
                 suitableBosses.Add(boss);
         }
-        // If no boss has an unlock difficulty at or below the saved one, the list is empty and
-        // this index is out of range.
+        // Below every boss's unlock difficulty the one unlocked first comes.
+        if (suitableBosses.Count == 0)
+            return bosses.OrderBy(boss => boss.GetComponent<Boss>().unlockDifficulty).First();
         return suitableBosses[Random.Range(0, suitableBosses.Count)];
     }
     

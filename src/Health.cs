@@ -215,7 +215,7 @@ public class Health : MonoBehaviour {
         isInvulnerable = arg;
     }
 
-    private void OnBecomeInvisible() {
+    private void OnBecameInvisible() {
         gameObject.SetActive(false);
     }
     

@@ -110,6 +110,7 @@ public class Laser_Turret_Control : MonoBehaviour
             currentSize = 0.1f;
             Destroy(start);
             Destroy(middle);
+            Destroy(end);
         }
     }
 }

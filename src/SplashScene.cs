@@ -57,7 +57,6 @@ public class SplashScene : MonoBehaviour
         while (!videoPlayer.isPrepared)
         {
             yield return waitTime;
-            break;
         }
         rawImg.texture = videoPlayer.texture;
         videoPlayer.Play();

@@ -11,6 +11,8 @@ public class TextStyle : MonoBehaviour
 {
     Text txt;
     public bool scifishDisplay = true;
+    private Coroutine reveal;
+    private string line;
 
     private void Awake()
     {
@@ -20,12 +22,18 @@ public class TextStyle : MonoBehaviour
     private void OnEnable()
     {
         if (scifishDisplay)
-            StartCoroutine(SciFi(txt, txt.text));
+            reveal = StartCoroutine(SciFi(txt, line = txt.text));
     }
 
+    /// <summary>
+    /// A reveal cut short puts its text back, so the next one reveals the same text.
+    /// </summary>
     private void OnDisable()
     {
-        StopCoroutine("SciFi");
+        if (reveal == null) return;
+        StopCoroutine(reveal);
+        txt.text = line;
+        reveal = null;
     }
 
     /// <summary>
@@ -60,5 +68,6 @@ public class TextStyle : MonoBehaviour
             yield return new WaitForSecondsRealtime(0.02f);
         }
         textField.text = textLine;
+        reveal = null;
     }
 }

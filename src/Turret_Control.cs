@@ -91,6 +91,9 @@ public class Turret_Control : MonoBehaviour
             if (rate != 0f)
                 yield return new WaitForSeconds(rate);
            
+            // Each round of the volley is a pooled bullet of its own.
+            if (times > 0)
+                ammo = pools.GetObjectFromPool(Ammo.name);
         }
 
     }
@@ -99,8 +102,9 @@ public class Turret_Control : MonoBehaviour
     {
         yield return new WaitForSeconds(10);
         Ammo = defaultAmmo;
-        // Cancelling first leaves only one repeating Shoot schedule after the restart.
+        // Cancelling first leaves only one repeating Shoot schedule after the restart, and only
+        // in waves or boss.
         CancelInvoke("Shoot");
-        InvokeRepeating("Shoot", startDelay, RoF);
+        GetLevelState(LevelEvents.RequestLevelState());
     }
 }

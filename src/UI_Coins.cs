@@ -42,9 +42,11 @@ public class UI_Coins : MonoBehaviour
     private void NoMoney()
     {
         VibrationManager.Instance.VidroByTime(0.5f);
-        StopCoroutine(NoMoneyAnim());
+        // A flash still running is stopped and the next starts with the full count.
+        StopCoroutine("NoMoneyAnim");
+        cycle = 2;
         source.Play();
-        StartCoroutine(NoMoneyAnim());
+        StartCoroutine("NoMoneyAnim");
     }
 
     /// <summary>

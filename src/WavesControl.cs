@@ -133,8 +133,8 @@ public class WavesControl : MonoBehaviour
 
     private bool WillAttackBasedOnDifficulty()
     {
-        // The left side never exceeds 0.1, so no ship attacks once difficulty is above 0.1.
-        return Random.Range(0f, 1f) / 10f >= gameDifficulty;
+        // The left side never exceeds 0.1, so every ship attacks once difficulty is above 0.1.
+        return Random.Range(0f, 1f) / 10f < gameDifficulty;
     }
 
     private GameObject GetRandomAllowedShip()
@@ -154,9 +154,7 @@ public class WavesControl : MonoBehaviour
                 finalChoiceList.Add(ship);
 
 
-        // The lower bound is 1, so the first matching prefab is never chosen, and a list with only
-        // one entry gives an empty range.
-        return finalChoiceList[Random.Range(1, finalChoiceList.Count)];
+        return finalChoiceList[Random.Range(0, finalChoiceList.Count)];
     }
 
     private int GetGroupSize(GameObject shipArchetypeToSpawn)

@@ -179,12 +179,13 @@ public class CombatTests : GameTest
         Assert.Equal(name, LastWave().name);
     }
 
-    [Fact] // Above difficulty 0.3 asteroids come during waves, pushed left and turning, and go when they leave.
+    [Fact] // Above difficulty 0.3 asteroids come during waves, pushed left and turning, and go when they leave; none after a loss.
     public void Job23_Asteroids()
     {
         PrefsManager.Difficulty = 0.31f;
         UnityEngine.Random.InitState(0);
         Load(Scenes.Game);
+        var asteroids = Find<AsteroidAreaControl>();
         Wait(2.5f);
         Assert.Null(Tagged("Obstacle"));
         Until(() => Tagged("Obstacle") != null);
@@ -195,6 +196,9 @@ public class CombatTests : GameTest
         Assert.NotEqual(turn, rock.transform.rotation);
         Wait(15f);
         Assert.True(rock == null || !rock.activeSelf);
+        for (int i = 0; i < 3; i++)
+            GameBuilder.Player.TakeDamage(1f);
+        Assert.False(asteroids.IsInvoking("SpawnAsteroid"));
     }
 
     [Fact] // Kills add their score in seven digits; a notice shows its text and plays its animation.
@@ -312,6 +316,14 @@ public class CombatTests : GameTest
         Assert.NotEqual("Mission.1.Fail", finish.text);
         Wait(1f);
         Assert.Equal("Mission.1.Fail", finish.text);
+        var reveal = finish.GetComponent<TextStyle>();
+        reveal.enabled = false;
+        reveal.enabled = true;
+        Wait(0.5f);
+        reveal.enabled = false; // cut short mid-reveal, the next reveal shows the same text
+        reveal.enabled = true;
+        Wait(2f);
+        Assert.Equal("Mission.1.Fail", finish.text);
     }
 
     [Fact] // Slow motion charges 10% faster a level and from zero again after use; a skill at level 0 never charges or fires.
@@ -338,7 +350,7 @@ public class CombatTests : GameTest
         Assert.False(Child(GameBuilder.Player, "Shock Wave").activeSelf);
     }
 
-    [Fact] // Shield restores one defender a pickup within the saved level; nuke kills count and the tenth unlocks NUKE_10; Overdrive lasts 10 s from the last pickup.
+    [Fact] // Shield restores one defender a pickup within the saved level; nuke kills count and the tenth unlocks NUKE_10; Overdrive lasts 10 s from the last pickup, and no fire follows a win.
     public void Rules_Bonuses()
     {
         PrefsManager.SetInt("Defenders", 2);
@@ -377,6 +389,11 @@ public class CombatTests : GameTest
         Assert.Equal("Overdrive Ammo", turret.Ammo.name);
         Wait(1f);
         Assert.Equal("Player Ammo", turret.Ammo.name);
+        var boss = LastWave().GetComponent<Health>();
+        Pick(Type.Overdrive);
+        boss.TakeDamage(boss.health); // a win: the Overdrive running out after it leaves the turret silent
+        Wait(10.5f);
+        Assert.False(turret.IsInvoking("Shoot"));
     }
 
     [Fact] // Gate's shield drops only when both reactors are down, showing the core's outline, and is back 10 s later; Shamash can be hurt only when all its armour is gone.
@@ -415,5 +432,24 @@ public class CombatTests : GameTest
         armour[1].TakeDamage(100f);
         health.TakeDamage(1f);
         Assert.Equal(hp - 1f, health.health);
+        // The Arkanoid phase bounces keep their speed; slow motion stands Shamash still.
+        Until(() => shamash.GetComponent<Shamash>().phase == Shamash.Phase.Arkanoid);
+        var body = shamash.GetComponent<Rigidbody2D>();
+        float fastest = 0f;
+        for (float t = 0f; t < 5f; t += Engine.FrameTime, Engine.Frame())
+            fastest = Mathf.Max(fastest, Mathf.Max(Mathf.Abs(body.velocity.x), Mathf.Abs(body.velocity.y)));
+        Assert.InRange(fastest, 1f, 2.4f);
+        EventManager.SlowMotionUse(true);
+        var at = shamash.transform.position;
+        Wait(1f);
+        Assert.Equal(at, shamash.transform.position);
+        EventManager.SlowMotionUse(false);
+        Wait(0.1f);
+        Assert.NotEqual(at, shamash.transform.position);
+
+        EnemySpawner.spawnBoss = false; // below every boss's unlock difficulty, the first one comes
+        PrefsManager.Difficulty = 0f;
+        Load(Scenes.Game);
+        Assert.NotNull(LastWave().GetComponent<Spinner>());
     }
 }

@@ -171,14 +171,18 @@ public class MissionTests : GameTest
         Assert.Equal(Level.LevelStates.end, State);
     }
 
-    // MainGun 2 gives three blasters; pooled shots fly from the waves on, not before; a hit hurts the enemy and shows a
-    // pooled hit effect. A Cruiser's laser grows left to its 10 units or to the ship, and hurts it from the waves on.
+    // MainGun 2 gives three blasters; pooled shots fly from the waves on, not before, one a round of a volley; a hit hurts
+    // the enemy and shows a pooled hit effect. A Cruiser's laser grows left to its 10 units or to the ship, and hurts it
+    // from the waves on; its end piece goes when it stops.
     [Fact]
     public void Job15_PlayerWeapons()
     {
         PrefsManager.SetInt("MainGun", 2);
         Load(Scenes.Game);
-        Assert.All(UnityEngine.Object.FindObjectOfType<BlastersController>().blasters, b => Assert.True(b.activeSelf));
+        var blasters = UnityEngine.Object.FindObjectOfType<BlastersController>().blasters;
+        Assert.All(blasters, b => Assert.True(b.activeSelf));
+        foreach (var turret in blasters.Select(b => b.GetComponent<Turret_Control>()))
+            (turret.ammoPerShot, turret.delayPerAmmo) = (2, 0f); // volleys of two at once
         var cruiser = UnityEngine.Object.FindObjectOfType<EnemySpawner>().cruisers[0];
         GameObject Beam(float y) => Field<GameObject>(Spawn<Enemy>(cruiser, new Vector3(2.6f, y, 0f)).GetComponentInChildren<Laser_Turret_Control>(), "middle");
         GameObject past = Beam(1f), atShip = Beam(0f);
@@ -186,10 +190,17 @@ public class MissionTests : GameTest
         Assert.Empty(Pooled("Player Ammo"));
         Assert.Equal(-10f, past.transform.localScale.x, 0);
         Assert.Equal(-4.75f, atShip.transform.localScale.x, 1); // from its nose at x 2 to the ship's box at -2.75
+        var laser = atShip.transform.parent.GetComponent<Laser_Turret_Control>();
+        var end = Field<GameObject>(laser, "end");
+        Assert.NotNull(end);
+        laser.startLaser = false; // the end piece goes with the beam, which then grows again
+        Engine.Frame();
+        Assert.True(end == null);
+        laser.startLaser = true;
         Assert.Equal(3f, GameBuilder.Player.health);
         Until(() => State == Level.LevelStates.waves, 5f);
         Wait(0.1f);
-        Assert.Equal(3, Pooled("Player Ammo").Length);
+        Assert.Equal(6, Pooled("Player Ammo").Length);
         Assert.Equal(2f, GameBuilder.Player.health);
         Enemy target = null;
         Until(() => (target = UnityEngine.Object.FindObjectOfType<Enemy>()) != null, 5f);
