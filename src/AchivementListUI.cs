@@ -9,10 +9,9 @@ public class AchivementListUI : MonoBehaviour
         
         foreach (var item in GameAchievements.m_Achievements)
         {
-            var _item = item;
             var li = Instantiate(prefab, transform).transform;
-            li.GetChild(0).GetComponent<Text>().text = _item.achievementName.ToString();
-            li.GetChild(1).GetComponent<Text>().text = _item.isAchieved ? "+" : "-";
+            li.GetChild(0).GetComponent<Text>().text = item.achievementName.ToString();
+            li.GetChild(1).GetComponent<Text>().text = item.isAchieved ? "+" : "-";
         }
     }
 

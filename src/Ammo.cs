@@ -65,7 +65,7 @@ public class Ammo : MonoBehaviour
 		}
 	}
 
-	void OnTriggerEnter2D(Collider2D colliderr)
+	void OnTriggerEnter2D(Collider2D collider)
     {
 		// Guards against a second trigger in the same hit, since removal or deactivation happens
 		// only after damage is dealt.
@@ -74,8 +74,8 @@ public class Ammo : MonoBehaviour
 
 		// Player ammo hurts only enemies; enemy ammo hurts the player and defenders, and any ammo
 		// is stopped by obstacles.
-		if (colliderr.tag == "Enemy" && tag == "Player_Ammo"
-			|| (colliderr.tag == "Obstacle" || colliderr.tag == "Player" && tag == "Enemy_Ammo" || colliderr.tag == "Defender" && tag == "Enemy_Ammo"))
+		if (collider.tag == "Enemy" && tag == "Player_Ammo"
+			|| (collider.tag == "Obstacle" || collider.tag == "Player" && tag == "Enemy_Ammo" || collider.tag == "Defender" && tag == "Enemy_Ammo"))
         {
 			dealDamage = true;
 
@@ -84,7 +84,7 @@ public class Ammo : MonoBehaviour
 				rb2d.velocity = Vector2.zero;
 			}
 
-			DealDamage(ammo_Damage, colliderr.gameObject);
+			DealDamage(ammo_Damage, collider.gameObject);
 		}
 	}
 

@@ -11,11 +11,11 @@ public class BlastersController : MonoBehaviour
     {
         if (PrefsManager.HasKey("MainGun"))
         {
-            var tempInt = PrefsManager.GetInt("MainGun");
+            var mainGunLevel = PrefsManager.GetInt("MainGun");
 
             // A stored value of 2 activates blasters 0, 1 and 2; with no key only the first is
             // active.
-            for (var i = 0; i < tempInt + 1; i++) blasters[i].SetActive(true);
+            for (var i = 0; i < mainGunLevel + 1; i++) blasters[i].SetActive(true);
         }
         else
         {

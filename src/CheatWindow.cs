@@ -13,10 +13,9 @@ public class CheatWindow : MonoBehaviour
         
         foreach (var item in GameAchievements.m_Achievements)
         {
-            var _item = item;
             var li = Instantiate(prefab,achivementParent).transform;
-            li.GetChild(0).GetComponent<Text>().text = _item.achievementName.ToString();
-            li.GetChild(1).GetComponent<Text>().text = _item.isAchieved ? "+" : "-";
+            li.GetChild(0).GetComponent<Text>().text = item.achievementName.ToString();
+            li.GetChild(1).GetComponent<Text>().text = item.isAchieved ? "+" : "-";
         }
     }
 

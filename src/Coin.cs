@@ -81,17 +81,17 @@ public class Coin : MonoBehaviour
 		this.player = player;
 	}
 
-	private void OnTriggerEnter2D(Collider2D colliderr)
+	private void OnTriggerEnter2D(Collider2D collider)
     {
 		// Each coin counts once, on its first touch of the player: a boss coin's comes when it
 		// reaches the ship it flies to.
-		if (colliderr.tag == "Player" && !counted)
+		if (collider.tag == "Player" && !counted)
         {
 			counted = true;
             LevelEvents.PickUpCoin(1);
             PrefsManager.Coins++;
             PrefsManager.TotalCoins++;
-			player = colliderr.gameObject;
+			player = collider.gameObject;
 			source.Play();
 		}
 	}

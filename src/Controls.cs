@@ -129,8 +129,7 @@ public class Controls : MonoBehaviour
             {
                 return;
             }
-            var mousePos = (Vector3)(movementInput);
-            screen = cam.ScreenToWorldPoint(mousePos);
+            screen = cam.ScreenToWorldPoint(movementInput);
 
             screen.x = Mathf.Clamp(screen.x, -4f, 4f);
             screen.y = Mathf.Clamp(screen.y, -2.3f, 2.3f);

@@ -57,9 +57,9 @@ public class Enemy : MonoBehaviour
         pools = GameObject.FindGameObjectWithTag("Pools").GetComponent<Pools>();
 
         // Viewport corners are converted to world bounds, then offset by the collider extents.
-        screenTop = (Vector2)mainCam.ViewportToWorldPoint(new Vector2(1f, 1f));
+        screenTop = mainCam.ViewportToWorldPoint(new Vector2(1f, 1f));
         screenTop.y -= GetComponent<Collider2D>().bounds.max.y;
-        screenBot = (Vector2)mainCam.ViewportToWorldPoint(new Vector2(0f, 0f));
+        screenBot = mainCam.ViewportToWorldPoint(new Vector2(0f, 0f));
         screenBot.y -= GetComponent<Collider2D>().bounds.min.y;
 
         // The catch block swallows any mismatch in length between bulletSource and

@@ -38,8 +38,8 @@ public class EnemyPattern : MonoBehaviour {
 
         // Viewport x of 1.1 is just past the right edge; y is then replaced by this pattern's own
         // height, so only x comes from the camera.
-        Vector2 startPositon = main.ViewportToWorldPoint(new Vector3(1.1f, 0,0));
-        startPositon.y = this.transform.position.y;
+        Vector2 startPosition = main.ViewportToWorldPoint(new Vector3(1.1f, 0,0));
+        startPosition.y = this.transform.position.y;
         bool willAttack = true;
         for (int i = 0; i < anchorPoints.Length; i++) {
             // While slow motion is on, no new ship is placed; the loop resumes with the same
@@ -47,7 +47,7 @@ public class EnemyPattern : MonoBehaviour {
             while (stopMotion) {
                 yield return null;
             }
-            Instantiate(prefab, startPositon + anchorPoints[i], this.transform.rotation).GetComponent<Enemy>().InitializeShip(willAttack, -Vector2.right * speedModifier);
+            Instantiate(prefab, startPosition + anchorPoints[i], this.transform.rotation).GetComponent<Enemy>().InitializeShip(willAttack, -Vector2.right * speedModifier);
             // Every spawn is counted by the level, and a wave only completes once the destroyed
             // count catches up with it.
             LevelEvents.SpawnEnemy();
@@ -67,7 +67,7 @@ public class EnemySpawner : MonoBehaviour {
     
     private float gameDifficulty;
     public GameObject[] fighters;
-    private string lastFrightersPattern;
+    private string lastFrigatesPattern;
     public GameObject[] fighterPatterns;
     
     public GameObject[] frigates;
@@ -270,7 +270,7 @@ public class EnemySpawner : MonoBehaviour {
                     availablePatterns.Add(pattern);
             }
             else if (type == Enemy.Types.Frigate) {
-                if (lastFrightersPattern != pattern.name)
+                if (lastFrigatesPattern != pattern.name)
                     availablePatterns.Add(pattern);
             }
             else if (type == Enemy.Types.Cruiser) {

@@ -140,7 +140,7 @@ public class GameAchievements
                 SteamUserStats.GetStat("Armor", out int _armor);
                 SteamUserStats.GetStat("Defenders", out int _Defenders);
                 SteamUserStats.GetStat("Drones", out int _Drones);
-                SteamUserStats.GetStat("MainGun", out int _MianGun);
+                SteamUserStats.GetStat("MainGun", out int _MainGun);
                 SteamUserStats.GetStat("ShockWave", out int _ShockWave);
                 SteamUserStats.GetStat("StopTime", out int _StopTime);
                 // A zero difficulty is read as 0.01, so prefs receive 1 rather than 0.
@@ -154,7 +154,7 @@ public class GameAchievements
                 PrefsManager.SetInt("Armor", _armor);
                 PrefsManager.SetInt("Defenders", _Defenders);
                 PrefsManager.SetInt("Drones", _Drones);
-                PrefsManager.SetInt("MainGun", _MianGun);
+                PrefsManager.SetInt("MainGun", _MainGun);
                 PrefsManager.SetInt("ShockWave", _ShockWave);
                 PrefsManager.SetInt("StopTime", _StopTime);
             }

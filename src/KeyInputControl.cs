@@ -86,14 +86,14 @@ public class KeyInputControl : MonoBehaviour
             {
                 // Index of the last menu button; Right past it wraps to 0 and Left from 0 wraps to
                 // it, so with four buttons the order is 0,1,2,3,0.
-                int a = menuButtons.Length - 1;
+                int lastIndex = menuButtons.Length - 1;
                 if (Input.GetKeyDown(KeyCode.RightArrow)&& workOneTime)
                 {
                     workOneTime = false;
                     // The old button is unscaled before the index moves, so only one button ever
                     // shows the selected animation and color.
                     menuButtons[button].GetComponent<isSelected>().Unscale();
-                    button = button < a ? button + 1 : 0;
+                    button = button < lastIndex ? button + 1 : 0;
                     menuButtons[button].GetComponent<Animation>().Play();
                     menuButtons[button].image.color = selected;
 
@@ -103,7 +103,7 @@ public class KeyInputControl : MonoBehaviour
                 {
                     workOneTime = false;
                     menuButtons[button].GetComponent<isSelected>().Unscale();
-                    button = button > 0 ? button - 1 : a;
+                    button = button > 0 ? button - 1 : lastIndex;
                     menuButtons[button].GetComponent<Animation>().Play();
                     menuButtons[button].image.color = selected;
                 }
@@ -147,29 +147,29 @@ public class KeyInputControl : MonoBehaviour
             {
                 if (paneUpgrade.activeSelf)
                 {
-                    int a = UpgradeButtons.Length - 1;
-                    // b is the parent of the highlighted upgrade image and is recomputed after
-                    // each move, so Return acts on the entry that is highlighted now.
-                    var b = UpgradeButtons[buttonUpgrade].transform.parent.gameObject;
+                    int lastIndex = UpgradeButtons.Length - 1;
+                    // selectedUpgrade is the parent of the highlighted upgrade image and is recomputed
+                    // after each move, so Return acts on the entry that is highlighted now.
+                    var selectedUpgrade = UpgradeButtons[buttonUpgrade].transform.parent.gameObject;
 
                     if (Input.GetKeyDown(KeyCode.RightArrow)&& workOneTime)
                     {
                         workOneTime = false;
                         UpgradeButtons[buttonUpgrade].color = unSelected;
-                        buttonUpgrade = buttonUpgrade < a ? buttonUpgrade + 1 : 0;
+                        buttonUpgrade = buttonUpgrade < lastIndex ? buttonUpgrade + 1 : 0;
                         // Index 4 is the back entry and gets the selected color; every other
                         // upgrade entry is highlighted in green.
                         UpgradeButtons[buttonUpgrade].color = buttonUpgrade == 4 ? selected : Color.green;
-                        b = UpgradeButtons[buttonUpgrade].transform.parent.gameObject;
+                        selectedUpgrade = UpgradeButtons[buttonUpgrade].transform.parent.gameObject;
 
                     }
                     else if (Input.GetKeyDown(KeyCode.LeftArrow)&& workOneTime)
                     {
                         workOneTime = false;
                         UpgradeButtons[buttonUpgrade].color = unSelected;
-                        buttonUpgrade = buttonUpgrade > 0 ? buttonUpgrade - 1 : a;
+                        buttonUpgrade = buttonUpgrade > 0 ? buttonUpgrade - 1 : lastIndex;
                         UpgradeButtons[buttonUpgrade].color = buttonUpgrade == 4 ? selected : Color.green;
-                        b = UpgradeButtons[buttonUpgrade].transform.parent.gameObject;
+                        selectedUpgrade = UpgradeButtons[buttonUpgrade].transform.parent.gameObject;
                     }
 
                     else if (Input.GetKeyDown(KeyCode.Return)&& buttonUpgrade == 4 && workOneTime)
@@ -185,19 +185,19 @@ public class KeyInputControl : MonoBehaviour
                   else if (Input.GetKeyDown(KeyCode.Return) && workOneTime)
                     {
                         workOneTime = false;
-                        b.GetComponent<UpgradeWindow>().UpgradeSelectedType();
+                        selectedUpgrade.GetComponent<UpgradeWindow>().UpgradeSelectedType();
                     }
                     
                     workOneTime = true;
                 }
                 else if (panelSettings.activeSelf)
                 {
-                    int a = OptionPanels.Length - 1;
+                    int lastIndex = OptionPanels.Length - 1;
                     if (Input.GetKeyDown(KeyCode.RightArrow)&& workOneTime)
                     {
                         workOneTime = false;
                         OptionPanels[buttonOptions].GetComponent<isSelected>().Unscale();
-                        buttonOptions = buttonOptions < a ? buttonOptions + 1 : 0;
+                        buttonOptions = buttonOptions < lastIndex ? buttonOptions + 1 : 0;
                         OptionPanels[buttonOptions].GetComponent<Animation>().Play();
                         OptionPanels[buttonOptions].GetComponent<Image>().color = selected;
                     }
@@ -205,7 +205,7 @@ public class KeyInputControl : MonoBehaviour
                     {
                         workOneTime = false;
                         OptionPanels[buttonOptions].GetComponent<isSelected>().Unscale();
-                        buttonOptions = buttonOptions > 0 ? buttonOptions - 1 : a;
+                        buttonOptions = buttonOptions > 0 ? buttonOptions - 1 : lastIndex;
                         OptionPanels[buttonOptions].GetComponent<Animation>().Play();
                         OptionPanels[buttonOptions].GetComponent<Image>().color = selected;
                     }

@@ -37,7 +37,7 @@ public class KeyInputControlInGame : MonoBehaviour
     public Color unSelected;
     public Pause_Control pauseControl;
 
-    private System.Action m_MyFirstAction;
+    private System.Action onHighlightEnd;
 
     private bool workOneTime = true;
 
@@ -61,27 +61,27 @@ public class KeyInputControlInGame : MonoBehaviour
             if (Pause)
                 if (!inGamePanels[1].activeSelf && !inGamePanels[0].activeSelf)
                 {
-                    int a = inGameButtons.Length - 1;
+                    int lastIndex = inGameButtons.Length - 1;
                     // Left raises the index and Right lowers it here, the reverse of the options
                     // and hangar menus, matching the order of inGameButtons.
                     if (Input.GetKeyDown(KeyCode.LeftArrow)&& workOneTime)
                     {
                         workOneTime = false;
                         inGameButtons[button].GetComponent<isSelected>().Unscale();
-                        button = button < a ? button + 1 : 0;
+                        button = button < lastIndex ? button + 1 : 0;
                         // The highlight animation runs through ColorAnimUnscale as a coroutine, so
                         // it can play while the game is paused.
                         StartCoroutine(ColorAnimUnscale.Play(inGameButtons[button].GetComponent<Animation>(), "AnimColor", false,
-                            m_MyFirstAction));
+                            onHighlightEnd));
                         inGameButtons[button].image.color = selected;
                     }
                     else if (Input.GetKeyDown(KeyCode.RightArrow)&& workOneTime)
                     {
                         workOneTime = false;
                         inGameButtons[button].GetComponent<isSelected>().Unscale();
-                        button = button > 0 ? button - 1 : a;
+                        button = button > 0 ? button - 1 : lastIndex;
                         StartCoroutine(ColorAnimUnscale.Play(inGameButtons[button].GetComponent<Animation>(), "AnimColor", false,
-                            m_MyFirstAction));
+                            onHighlightEnd));
                         inGameButtons[button].image.color = selected;
                     }
                     else if (Input.GetKeyDown(KeyCode.Return)&& workOneTime)
@@ -128,7 +128,7 @@ public class KeyInputControlInGame : MonoBehaviour
                                 inGameExitButtons[buttonExit].GetComponent<isSelected>().Unscale();
                                 buttonExit = buttonExit == 0 ? 1 : 0;
                                 StartCoroutine(ColorAnimUnscale.Play(inGameExitButtons[buttonExit].GetComponent<Animation>(), "AnimColor",
-                                   false, m_MyFirstAction));
+                                   false, onHighlightEnd));
                                 inGameExitButtons[buttonExit].image.color = selected;
                             }
                         }else
@@ -153,23 +153,23 @@ public class KeyInputControlInGame : MonoBehaviour
                     {
                         if (inGamePanels[1].activeSelf)
                         {
-                            int a = OptionPanels.Length - 1;
+                            int lastIndex = OptionPanels.Length - 1;
                             if (Input.GetKeyDown(KeyCode.RightArrow)&& workOneTime)
                             {
                                 workOneTime = false;
                                 OptionPanels[buttonOptions].GetComponent<isSelected>().Unscale();
-                                buttonOptions = buttonOptions < a ? buttonOptions + 1 : 0;
+                                buttonOptions = buttonOptions < lastIndex ? buttonOptions + 1 : 0;
                                 StartCoroutine(ColorAnimUnscale.Play(OptionPanels[buttonOptions].GetComponent<Animation>(), "AnimColor",
-                                    false, m_MyFirstAction));
+                                    false, onHighlightEnd));
                                 OptionPanels[buttonOptions].GetComponent<Image>().color = selected;
                             }
                             else if (Input.GetKeyDown(KeyCode.LeftArrow)&& workOneTime)
                             {
                                 workOneTime = false;
                                 OptionPanels[buttonOptions].GetComponent<isSelected>().Unscale();
-                                buttonOptions = buttonOptions > 0 ? buttonOptions - 1 : a;
+                                buttonOptions = buttonOptions > 0 ? buttonOptions - 1 : lastIndex;
                                 StartCoroutine(ColorAnimUnscale.Play(OptionPanels[buttonOptions].GetComponent<Animation>(), "AnimColor",
-                                    false, m_MyFirstAction));
+                                    false, onHighlightEnd));
                                 OptionPanels[buttonOptions].GetComponent<Image>().color = selected;
                             }
                             else if (Input.GetKeyDown(KeyCode.Return)&& workOneTime)
@@ -212,7 +212,7 @@ public class KeyInputControlInGame : MonoBehaviour
                         // buttonLvlEnd between 0 and 1.
                         buttonLvlEnd = buttonLvlEnd == 1 ? 0 : 1;
                         StartCoroutine(ColorAnimUnscale.Play(inLvlEndButtons[buttonLvlEnd].GetComponent<Animation>(), "AnimColor",
-                            false, m_MyFirstAction));
+                            false, onHighlightEnd));
                         inLvlEndButtons[buttonLvlEnd].GetComponent<Image>().color = selected;
                     }
                 }else

@@ -7,11 +7,11 @@ public class LaserControl : MonoBehaviour
 	/// <summary>
 	/// Stay, not Enter, so a laser deals damage every physics step while overlapping.
 	/// </summary>
-	void OnTriggerStay2D(Collider2D colliderr)
+	void OnTriggerStay2D(Collider2D collider)
     {
-		if ((colliderr.tag == "Enemy" && tag == "Player_Ammo") || (colliderr.tag == "Player" && tag == "Enemy_Ammo"))
+		if ((collider.tag == "Enemy" && tag == "Player_Ammo") || (collider.tag == "Player" && tag == "Enemy_Ammo"))
         {
-			colliderr.GetComponent<Health>().TakeDamage(ammo_Damage);
+			collider.GetComponent<Health>().TakeDamage(ammo_Damage);
 		}
 	}
 }

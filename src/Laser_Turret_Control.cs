@@ -31,7 +31,7 @@ public class Laser_Turret_Control : MonoBehaviour
         {
             if (start == null)
             {
-                start = Instantiate(laserStart) as GameObject;
+                start = Instantiate(laserStart);
                 start.transform.parent = transform;
                 start.transform.localPosition = Vector2.zero;
 
@@ -42,7 +42,7 @@ public class Laser_Turret_Control : MonoBehaviour
             
             if (middle == null)
             {
-                middle = Instantiate(laserMiddle) as GameObject;
+                middle = Instantiate(laserMiddle);
                 middle.transform.parent = transform;
                 middle.transform.localPosition = Vector2.zero;
 
@@ -76,7 +76,7 @@ public class Laser_Turret_Control : MonoBehaviour
 
                 if(end == null)
                 {
-                    end = Instantiate(laserEnd) as GameObject;
+                    end = Instantiate(laserEnd);
                     end.transform.parent = transform;
                     end.transform.localPosition = hitInfo.point;
                 }

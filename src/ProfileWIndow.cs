@@ -16,12 +16,12 @@ public class ProfileWIndow : MonoBehaviour
         totalCoinsTxt.text = PrefsManager.TotalCoins.ToString();
         destroyedTxt.text = PrefsManager.Kills.ToString();
         // Difficulty 0.05 shows 4%. The value is capped at 100%.
-        int roundedDifficaulty = Mathf.RoundToInt(PrefsManager.Difficulty * 100 - 1f);
-        if (roundedDifficaulty > 100)
+        int roundedDifficulty = Mathf.RoundToInt(PrefsManager.Difficulty * 100 - 1f);
+        if (roundedDifficulty > 100)
         {
-            roundedDifficaulty = 100;
+            roundedDifficulty = 100;
         }
-        completedTxt.text = roundedDifficaulty.ToString() + "%";
+        completedTxt.text = roundedDifficulty.ToString() + "%";
         // The next mission number is difficulty times 100, so 0.05 shows 5.
         nextTxt.text = Mathf.RoundToInt(PrefsManager.Difficulty * 100).ToString();
     }

@@ -41,9 +41,9 @@ public class RightStickDronController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var temp = (Vector3)droneRotateInput;
+        Vector3 stickOffset = droneRotateInput;
         // The offset is input times maxDistance, so a full deflection of length 1 puts the
         // joystick maxDistance from this object.
-        joystick.position = transform.position + temp * maxDistance;
+        joystick.position = transform.position + stickOffset * maxDistance;
     }
 }

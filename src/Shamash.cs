@@ -133,9 +133,9 @@ public class Shamash : MonoBehaviour
 		}
 
         // Any remaining armour part keeps the boss invulnerable.
-        foreach (GameObject gameObject in armorParts)
+        foreach (GameObject part in armorParts)
         {
-            if (gameObject != null)
+            if (part != null)
             {
                 return;
             }

@@ -13,11 +13,11 @@ public class ShockWaveAmmo : MonoBehaviour
         }
     }
 
-    void OnTriggerEnter2D(Collider2D colliderr)
+    void OnTriggerEnter2D(Collider2D collider)
     {
-        if (colliderr.tag == "Enemy" || colliderr.tag == "Obstacle")
+        if (collider.tag == "Enemy" || collider.tag == "Obstacle")
         {
-            colliderr.GetComponent<Health>().TakeDamage(ammo_Damage);
+            collider.GetComponent<Health>().TakeDamage(ammo_Damage);
         }
     }
 }

@@ -15,10 +15,10 @@ public class SkillUI : MonoBehaviour
     /// <summary>
     /// Takes a 0 to 1 fill value and a 0 to 1 text value. For example, 0.256 shows 26%.
     /// </summary>
-    public void UpdateUI(float persentIcon, float presentText)
+    public void UpdateUI(float percentIcon, float percentText)
     {
-        cooldownIcon.fillAmount = persentIcon;
-        cooldownText.text = (presentText*100).ToString("f0") + "%";
+        cooldownIcon.fillAmount = percentIcon;
+        cooldownText.text = (percentText*100).ToString("f0") + "%";
     }
 
     /// <summary>

@@ -60,7 +60,7 @@ public class TextStyle : MonoBehaviour
             StringBuilder tmpStr = new StringBuilder(textLine);
             // Lines longer than 30 characters leave their tail scrambled until the final
             // assignment below.
-            for (int j = i; j < textLine.ToCharArray().Length; j++)
+            for (int j = i; j < textLine.Length; j++)
             {
                 tmpStr[j] = st[Random.Range(0, st.Length)];
             }

@@ -39,9 +39,9 @@ public class Turret_Control : MonoBehaviour
         EventManager.OnDropPickupEvent -= Pick_Up;
     }
 
-    private void Pick_Up(Drop_Control.Drop_TYPES dropeType)
+    private void Pick_Up(Drop_Control.Drop_TYPES dropType)
     {
-        if(dropeType == Drop_Control.Drop_TYPES.Overdrive)
+        if(dropType == Drop_Control.Drop_TYPES.Overdrive)
         {
             Ammo = Overdrive_Ammo;
             // Restarting by name resets the timer, so a second pickup gives a fresh 10 seconds

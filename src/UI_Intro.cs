@@ -90,7 +90,7 @@ public class UI_Intro : MonoBehaviour
         for (int i = 0; i < 30; i++)
         {
             StringBuilder tmpStr = new StringBuilder(textLine);
-            for (int j = i; j < textLine.ToCharArray().Length; j++)
+            for (int j = i; j < textLine.Length; j++)
             {
                 tmpStr[j] = st[Random.Range(0, st.Length)];
             }
