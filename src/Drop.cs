@@ -45,9 +45,9 @@ public class Drop : MonoBehaviour
                 if (randomNumber < dropChance)
                 {
                     int whatIsDrop = Random.Range(0, bonuses.Length);
-                    // Index 4 is skipped when the player has no defenders, so the bonuses array
-                    // order matters.
-                    if(whatIsDrop != 4 || shieldDrop)
+                    // The shield bonus is skipped when the player has no defenders, so the bonuses
+                    // array follows the order of Drop_TYPES.
+                    if(whatIsDrop != (int)Drop_Control.Drop_TYPES.ShieldRestore || shieldDrop)
                     {
                         GameObject bonus = bonuses[whatIsDrop];
                         // Bonuses above the current difficulty are dropped silently rather than
